@@ -1,0 +1,13 @@
+//
+//  EnemySphereTrigger.cs
+//
+
+using UnityEngine;
+
+public class EnemySphereTrigger : MonoBehaviour
+{
+    // Private
+    void Start()
+    {
+    }
+}

@@ -1,0 +1,83 @@
+using UnityEngine;
+using System;
+
+public static class KTPlayerPrefs
+{
+	public static void SetInt(string key, int val)
+
+	{
+		PlayerPrefs.SetString(GetKey(key), GetValue(val));
+		PlayerPrefs.Save();
+		
+	}
+	
+	public static int GetInt(string key)
+	{
+		return GetActualValue(key);
+	}
+	
+	public static void SetString(string key, string val)
+	{
+		PlayerPrefs.SetString(key, val);
+		PlayerPrefs.Save();
+	}
+	
+	public static string GetString(string key)
+	{
+		return PlayerPrefs.GetString(key);
+	}
+	
+	public static void Reset()
+	{
+		PlayerPrefs.DeleteAll();
+		PlayerPrefs.Save();
+	}
+	
+	
+	private static int GetActualValue(string key)
+	{
+		string encyptedKey = GetKey(key);
+		
+		string val = PlayerPrefs.GetString(encyptedKey);
+		if(val != null)
+		{
+			string[] split = val.Split(new char[]{'$'});
+			
+			if(split.Length>1)
+			{
+				string valString = split[1];
+				
+				int actualVal = 0;
+				Int32.TryParse(valString,out actualVal);
+				
+				return actualVal;
+			}
+			else return 0;
+		}
+		else
+		{
+			return 0;
+		}
+		
+		
+	}
+	
+	private static string GetKey(string key)
+	{
+		string keyData = string.Empty;
+		
+		keyData = string.Empty +key.GetHashCode()+key;
+		
+		return keyData;
+	}
+	
+	private static string GetValue(int val)
+	{
+		string valueData = string.Empty;
+		
+		valueData = string.Empty +val.GetHashCode()+"$"+val;
+		
+		return valueData;
+	}
+	
+}
