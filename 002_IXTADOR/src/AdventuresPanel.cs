@@ -30,7 +30,7 @@ public class AdventuresPanel : MonoBehaviour {
 		titleLabel.text = title;
 		descriptionLabel.text = desc;
 		
-		if(type==Constants.AdventuresPanelType.kAdventuresPanelStartTask){
+		if(type==Constants.AdventuresPanelType.kAdventuresPanelStart){
 			homeButton.gameObject.SetActive(false);
 			restartButton.gameObject.SetActive(false);
 			headingLabel.gameObject.SetActive(true);

@@ -120,6 +120,26 @@ public static class Constants
         kBreathFire = 8
     }
 
+    /// <summary>
+    /// Index of each clip in the order the player's Animation lists them
+    /// </summary>
+    public enum PlayerAnimKeys
+    {
+        kPlayerIdle = 0,
+        kPlayerWalking = 1,
+        kPlayerRunning = 2,
+        kPlayerAttacking = 3,
+        kPlayerAttacking2 = 4,
+        kPlayerDamageTaken = 5,
+        kPlayerDyingNew = 6,
+        kPlayerSwimming = 7,
+        kPlayerStandUp = 8,
+        kPlayerIdleAnim = 9,
+        kPlayerFlyingWalking = 10,
+        kPlayerDrinking = 11,
+        kPlayerHowling = 12
+    }
+
     public enum CameraState
     {
         kCameraStarting = 0,

@@ -23,7 +23,7 @@ public class EnemyBoss : MonoBehaviour
     // Public
     public void PlayBossSound()
     {
-        if (canPlayBossAttackSound && bossCategory == Constants.BossCategory.kBossCategorySimple)
+        if (canPlayBossAttackSound && bossCategory == Constants.BossCategory.kBossNormal)
         {
             canPlayBossAttackSound = false;
             GameController.SharedController().soundManager.PlayBossAttackSound();    
@@ -33,7 +33,7 @@ public class EnemyBoss : MonoBehaviour
     public void CheckIfKilled()
     {
         bool isKilled = false;
-        if (bossCategory == Constants.BossCategory.kBossCategorySimple)
+        if (bossCategory == Constants.BossCategory.kBossNormal)
         {
             if (Controller.IsBossKilled(bossType))
             {
@@ -62,7 +62,7 @@ public class EnemyBoss : MonoBehaviour
 
         HideMiniMapItem();
 
-        if (bossCategory == Constants.BossCategory.kBossCategorySimple)
+        if (bossCategory == Constants.BossCategory.kBossNormal)
         {
             GameController.SharedController().ShowBossAlert();
             Controller.KillBoss(bossType);

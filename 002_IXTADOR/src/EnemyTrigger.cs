@@ -18,7 +18,7 @@ public class EnemyTrigger : MonoBehaviour
     {
         if (other.gameObject.CompareTag("Player"))
         {
-            if (type == Constants.EnemyTriggerType.kEnemyTriggerType1)
+            if (type == Constants.EnemyTriggerType.kEnemyTriggerSmall)
             {
                 creatorPlace.ProvokeSmallEnemies();
             }

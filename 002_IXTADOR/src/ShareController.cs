@@ -40,5 +40,9 @@ public class ShareController : MonoBehaviour
 		{
 			showShareView (gameObject.name, message);
 		}
+		else
+		{
+			Debug.Log ("Share: " + message);
+		}
 	}
 }

@@ -53,6 +53,8 @@ namespace UnityEngine
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetString(string key, string value) => Values[key] = value;
+        public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out var v) ? float.Parse(v, System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
+        public static void SetFloat(string key, float value) => Values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteAll() => Values.Clear();
         public static void Save() => File.WriteAllText(path, JsonSerializer.Serialize(Values));
@@ -79,7 +81,7 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName)
         {
-            foreach (var g in GameObject.all.ToArray()) Object.Destroy(g);
+            foreach (var g in GameObject.all.ToArray()) if (!g.keep) Object.Destroy(g);
             active = new Scene { name = sceneName };
             sceneLoaded?.Invoke(active, LoadSceneMode.Single);
         }

@@ -1,4 +1,5 @@
 using Mad2D;
+using PlayerState = Constants.PlayerState;
 using UnityEngine;
 using System;
 using System.Collections;
