@@ -40,9 +40,5 @@ public class ShareController : MonoBehaviour
 		{
 			showShareView (gameObject.name, message);
 		}
-		else
-		{
-			Debug.Log ("Share: " + message);
-		}
 	}
 }

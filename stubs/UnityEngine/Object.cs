@@ -181,8 +181,8 @@ namespace UnityEngine
 
         internal void RemoveComponent(Component c)
         {
+            if (!components.Remove(c)) return;
             if (c is MonoBehaviour m) m.Teardown();
-            components.Remove(c);
             c.destroyed = true;
         }
 

@@ -1,0 +1,81 @@
+// The start: loads the Splash scene, runs the game and reads commands from standard input.
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    const string Help = "commands: run SECONDS | click METHOD | slider NAME VALUE | toggle NAME | joystick X Y | release | key NAME | gui CAPTION | platform NAME | scene NAME | state | quit";
+
+    public static void Main()
+    {
+        Application.platform = RuntimePlatform.Android;
+        Scenes.Install();
+        SceneManager.LoadScene("Splash");
+        Console.WriteLine(Help);
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) continue;
+            if (words[0] == "quit") break;
+            try { Command(words); }
+            catch (Exception e) { Console.WriteLine("error: " + e); }
+        }
+    }
+
+    static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
+
+    public static void Command(string[] words)
+    {
+        string arg = words.Length > 1 ? string.Join(" ", words.Skip(1)) : null;
+        switch (words[0])
+        {
+            case "run": Host.Run(Number(words[1])); break;
+            case "click": Click(words[1]); Host.Frame(); break;
+            case "slider": Named<Slider>(words[1]).value = Number(words[2]); Host.Frame(); break;
+            case "toggle": Named<Toggle>(words[1]).isOn = true; Host.Frame(); break;
+            case "joystick": Scenes.Find<EasyJoystick>().Move(new Vector2(Number(words[1]), Number(words[2]))); Host.Frame(); break;
+            case "release": Scenes.Find<EasyJoystick>().Release(); Host.Frame(); break;
+            case "key": Input.Press(arg); Host.Frame(); Input.Release(arg); Host.Frame(); break;
+            case "gui": GUI.pressed = arg; Host.Frame(); break;
+            case "platform": Application.platform = Enum.Parse<RuntimePlatform>(arg); break;
+            case "scene": SceneManager.LoadScene(arg); break;
+            case "state": State(); break;
+            default: Console.WriteLine(Help); break;
+        }
+    }
+
+    /// <summary>Presses a UI button: calls the named handler method of the scene.</summary>
+    static void Click(string method)
+    {
+        foreach (var type in new[] { typeof(GameplayClickHandler), typeof(MenuClickHandler), typeof(Menu), typeof(Popup) })
+        {
+            var handler = Scenes.Find(type);
+            var m = type.GetMethod(method);
+            if (handler != null && m != null) { m.Invoke(handler, null); return; }
+        }
+        Console.WriteLine("no handler for " + method);
+    }
+
+    static T Named<T>(string name) where T : Component =>
+        Scenes.Find<T>(name) ?? throw new ArgumentException("no " + typeof(T).Name + " named " + name);
+
+    static void State()
+    {
+        Console.WriteLine($"scene {SceneManager.GetActiveScene().name}, level {Controller.GetLevel()}, currency {Controller.GetCurrency()}, " +
+            $"strength {Controller.GetStrength()}, attack {Controller.GetAttack()}, magic {Controller.GetMagicPoints()}, " +
+            $"music {Controller.GetMusicValue()}, sfx {Controller.GetSFXValue()}, quality {Controller.GetQuality()}");
+        Console.WriteLine($"kills {Controller.GetTotalKills()}, invincibilities {Controller.GetInvincibilites()}, healings {Controller.GetHealings()}, " +
+            $"fireballs {Controller.GetFireballs()}, lightnings {Controller.GetLightenings()}, avatar {Controller.GetAvatarMatIndex()}");
+        var player = Scenes.Find<KTPlayer>();
+        if (player != null)
+            Console.WriteLine($"player {player.State} at {player.transform.position}, playing {player.model.GetComponent<Animation>().playing}, " +
+                $"started {GameController.SharedController().HasGameStarted}, enemies {Scenes.Find<EnemyGenerator>().enemyPool.GetComponentsInChildren<Enemy>().Length}");
+        var popup = Scenes.Find<Popup>();
+        if (popup != null && popup.IsPopupActive()) Console.WriteLine("popup: " + popup.messageLabel.text.Replace('\n', ' '));
+    }
+}

@@ -1,0 +1,200 @@
+// The start: does the Unity host's part. It builds each scene the game loads by name from the
+// game's own classes, sets the references a scene file would set (missing art is a blank
+// placeholder) and leaves the rest to the game on the stand-in frame loop (UnityEngine.Host).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+public static class Scenes
+{
+    /// <summary>Components a class takes from its own object with GetComponent.</summary>
+    static readonly Dictionary<Type, Type[]> companions = new Dictionary<Type, Type[]>
+    {
+        { typeof(KTSlider), new[] { typeof(Slider) } },
+        { typeof(KTPlayer), new[] { typeof(Rigidbody), typeof(CapsuleCollider) } },
+        { typeof(Enemy), new[] { typeof(Rigidbody), typeof(BoxCollider) } },
+        { typeof(FamilyMember), new[] { typeof(Rigidbody), typeof(CapsuleCollider) } },
+        { typeof(Fireball), new[] { typeof(Rigidbody), typeof(BoxCollider) } },
+        { typeof(KTCamera), new[] { typeof(Camera), typeof(CameraLookAt) } },
+        { typeof(Menu), new[] { typeof(AudioSource) } },
+        { typeof(MenuPlayer), new[] { typeof(Animation) } },
+        { typeof(MenuEnemy), new[] { typeof(Animation) } },
+        { typeof(Task), new[] { typeof(BoxCollider) } },
+        { typeof(EnergyBar), new[] { typeof(EnergyBarToolkit.FilledRendererUGUI) } },
+    };
+
+    static readonly List<GameObject> built = new List<GameObject>(), roots = new List<GameObject>();
+    public const int ArrayLength = 4;
+
+    /// <summary>Builds each scene as SceneManager.LoadScene names it.</summary>
+    public static void Install()
+    {
+        SceneManager.sceneLoaded += (scene, mode) => Build(scene.name);
+    }
+
+    public static void Build(string name)
+    {
+        built.Clear();
+        roots.Clear();
+        switch (name)
+        {
+            case "Splash":
+                Make("Splash", null, typeof(Splash));
+                break;
+            case "MenuScene":
+                Make("Main Camera", "MainCamera", typeof(Camera), typeof(AudioListener));
+                Make("Menu", null, typeof(Menu), typeof(MenuClickHandler));
+                Make("Popup", null, typeof(Popup));
+                Make("MenuPlayer", "Player", typeof(MenuPlayer));
+                Make("MenuEnemy", null, typeof(MenuEnemy));
+                break;
+            case "GamePlayScene":
+                Make("Main Camera", "MainCamera", typeof(KTCamera), typeof(AudioListener));
+                Make("UI", null, typeof(UIController), typeof(GUIController));
+                Make("GameController", null, typeof(GameController), typeof(GameplayClickHandler), typeof(ShareController));
+                Make("Popup", null, typeof(Popup));
+                Make("SoundManager", null, typeof(SoundManager));
+                Make("EnemyGenerator", null, typeof(EnemyGenerator));
+                Make("Effects", null, typeof(EffectsHandler));
+                Make("Bonfires", null, typeof(BonfireController));
+                Make("Unlocker", null, typeof(DependentUnlocker));
+                Make("Player", "Player", typeof(KTPlayer));
+                break;
+            default:
+                Debug.Log("No scene named " + name);
+                return;
+        }
+        foreach (var g in roots) foreach (var c in g.GetComponents<Component>()) Wire(c, g);
+        foreach (var c in built.SelectMany(g => g.GetComponents<Component>()).ToArray())
+            if (c.GetType().GetField("model")?.GetValue(c) is GameObject model && model.GetComponent<Animation>() == null)
+            {
+                var clips = model.AddComponent<Animation>();
+                foreach (var key in Enum.GetNames(typeof(Constants.PlayerAnimKeys))) clips[key].speed = 1;
+            }
+        Join(name);
+        foreach (var g in roots) g.SetActive(g.GetComponent<Popup>() == null); // a popup waits hidden
+    }
+
+    /// <summary>The links a scene sets beyond plain placeholders.</summary>
+    static void Join(string name)
+    {
+        if (name == "GamePlayScene")
+        {
+            var game = Find<GameController>();
+            var player = Find<KTPlayer>();
+            game.adShowTimeInSeconds = 60;
+            var generator = Find<EnemyGenerator>();
+            generator.maxStag = generator.maxCompsagnathus = 3;
+            Add(game.editUI, typeof(EditPanel));
+            var joystick = game.joystick.AddComponent<EasyJoystick>();
+            joystick.receiverGameObject = game.gameObject;
+            var camera = Find<KTCamera>();
+            camera.target = camera.targetTransform = player.transform;
+            camera.GetComponent<CameraLookAt>().target = player.transform;
+            var ui = Find<UIController>();
+            var handler = Find<GameplayClickHandler>();
+            ui.musicSlider.onValueChanged.AddListener(v => handler.MusicValueChanged());
+            ui.sfxSlider.onValueChanged.AddListener(v => handler.SFXValueChanged());
+            Toggles(ui.qualityButton);
+        }
+        if (name == "MenuScene") Toggles(Find<Menu>().qualityButton);
+    }
+
+    static void Toggles(QualityButton quality)
+    {
+        quality.highToggle.onValueChanged.AddListener(on => { if (on) quality.HighPressed(); });
+        quality.mediumToggle.onValueChanged.AddListener(on => { if (on) quality.MediumPressed(); });
+        quality.lowToggle.onValueChanged.AddListener(on => { if (on) quality.LowPressed(); });
+    }
+
+    public static T Find<T>() where T : Component => (T)Find(typeof(T));
+    public static T Find<T>(string name) where T : Component =>
+        built.Where(g => g && g.name == name).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
+    public static Component Find(Type type) =>
+        built.Where(g => g).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
+
+    static GameObject Make(string name, string tag, params Type[] types)
+    {
+        var g = new GameObject(name);
+        g.SetActive(false);
+        if (tag != null) g.tag = tag;
+        built.Add(g);
+        roots.Add(g);
+        foreach (var t in types)
+            foreach (var n in companions.TryGetValue(t, out var needs) ? needs.Append(t) : new[] { t })
+                if (g.GetComponent(n) == null) g.AddComponent(n);
+        return g;
+    }
+
+    /// <summary>Adds the component and what it needs beside it, each with its references set.</summary>
+    static Component Add(GameObject g, Type t)
+    {
+        foreach (var n in companions.TryGetValue(t, out var needs) ? needs.Append(t) : new[] { t })
+            if (g.GetComponent(n) == null) Wire(g.AddComponent(n), g);
+        return g.GetComponent(t);
+    }
+
+    /// <summary>Fills each reference the scene would set and the game left empty.</summary>
+    static void Wire(object owner, GameObject host)
+    {
+        for (var t = owner.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                var value = f.GetValue(owner);
+                if (value is Object o ? o != null : value != null) continue;
+                var made = Placeholder(f.FieldType, f.Name, host, f.Name.Contains("Prefab") || owner is EnemyGenerator && f.Name == "enemies");
+                if (made != null) f.SetValue(owner, made);
+            }
+    }
+
+    static object Placeholder(Type type, string name, GameObject host, bool prefab)
+    {
+        if (type.IsArray)
+        {
+            var element = type.GetElementType();
+            var array = Array.CreateInstance(element, element.IsPrimitive || element == typeof(string) && !name.Contains("Anim") ? 0 : ArrayLength);
+            for (int i = 0; i < array.Length; i++) array.SetValue(Placeholder(element, name + i, host, prefab), i);
+            return array;
+        }
+        if (type == typeof(string)) return name.Contains("Anim") ? name : null; // a clip name
+        if (type == typeof(GameObject)) return Child(name, host, prefab);
+        if (typeof(Component).IsAssignableFrom(type))
+        {
+            var shared = prefab ? null : roots.Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
+            if (shared != null && typeof(MonoBehaviour).IsAssignableFrom(type)) return shared;
+            var g = Child(name, host, prefab, type == typeof(RectTransform));
+            if (typeof(Transform).IsAssignableFrom(type)) return g.transform;
+            var c = Add(g, type == typeof(Renderer) ? typeof(MeshRenderer) : type == typeof(Collider) ? typeof(BoxCollider) : type);
+            if (c is Renderer r) r.materials = new[] { new Material(), new Material() };
+            return c;
+        }
+        if (typeof(Object).IsAssignableFrom(type) && !type.IsAbstract)
+        {
+            var asset = (Object)Activator.CreateInstance(type, true);
+            asset.name = name;
+            return asset;
+        }
+        if (type.IsClass && type.GetCustomAttribute<SerializableAttribute>() != null && type.GetConstructor(Type.EmptyTypes) != null)
+        {
+            var item = Activator.CreateInstance(type);
+            Wire(item, host);
+            return item;
+        }
+        return null;
+    }
+
+    static GameObject Child(string name, GameObject host, bool prefab, bool rect = false)
+    {
+        var types = rect ? new[] { typeof(RectTransform) } : Type.EmptyTypes;
+        var g = prefab ? Host.Prefab(name, types) : new GameObject(name, types);
+        if (!prefab) g.transform.SetParent(host.transform, false);
+        built.Add(g);
+        return g;
+    }
+}
