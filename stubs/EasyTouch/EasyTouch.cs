@@ -1,5 +1,5 @@
 // Stand-in for the EasyTouch joystick: the host moves it with Move/Release, and it sends
-// On_JoystickMoveStart, On_JoystickMove and On_JoystickMoveEnd to its receiver, as the asset does.
+// On_JoystickMoveStart, On_JoystickMove each frame while held and On_JoystickMoveEnd to its receiver.
 using UnityEngine;
 
 public class MovingJoystick
@@ -15,11 +15,19 @@ public class EasyJoystick : MonoBehaviour
 
     public void ResetTouchIndex() { touchIndex = -1; }
 
+    Vector2 held;
+
     public void Move(Vector2 axis)
     {
         string message = touchIndex < 0 ? "On_JoystickMoveStart" : "On_JoystickMove";
         touchIndex = 0;
+        held = axis;
         Send(message, axis);
+    }
+
+    void Update()
+    {
+        if (touchIndex >= 0) Send("On_JoystickMove", held);
     }
 
     public void Release()

@@ -253,15 +253,15 @@ namespace UnityEngine
         public AnimationClip GetClip(string name) => this[name].clip;
         public bool isPlaying => states.Any(s => s.enabled);
         public bool IsPlaying(string name) => states.Any(s => s.name == name && s.enabled);
-        /// <summary>The name of the clip that plays now (stand-in only).</summary>
-        public string playing => states.LastOrDefault(s => s.enabled && s.weight > 0)?.name;
+        /// <summary>The name of the clip played last (stand-in only).</summary>
+        public string playing { get; private set; }
 
         public bool Play() => clip != null && Play(clip.name);
         public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer)
         {
             var s = this[animation];
             foreach (var o in states) if (o != s && o.layer == s.layer) o.enabled = false;
-            s.enabled = true; s.time = 0; s.weight = 1;
+            s.enabled = true; s.time = 0; s.weight = 1; playing = animation;
             Host.Animate(this);
             return true;
         }
