@@ -75,6 +75,8 @@ public static class Program
         if (player != null)
             Console.WriteLine($"player {player.State} at {player.transform.position}, playing {player.model.GetComponent<Animation>().playing}, " +
                 $"started {GameController.SharedController().HasGameStarted}, enemies {Scenes.Find<EnemyGenerator>().enemyPool.GetComponentsInChildren<Enemy>().Length}");
+        foreach (var enemy in Scenes.Find<EnemyGenerator>()?.enemyPool.GetComponentsInChildren<Enemy>() ?? new Enemy[0])
+            Console.WriteLine($"enemy {enemy.Type} {enemy.State} at {enemy.transform.position}");
         var popup = Scenes.Find<Popup>();
         if (popup != null && popup.IsPopupActive()) Console.WriteLine("popup: " + popup.messageLabel.text.Replace('\n', ' '));
     }

@@ -90,11 +90,37 @@ public static class Scenes
             game.adShowTimeInSeconds = 60;
             var generator = Find<EnemyGenerator>();
             generator.maxStag = generator.maxCompsagnathus = 3;
+            var ground = Make("Terrain", "Terrain", typeof(BoxCollider));
+            ground.layer = LayerMask.NameToLayer("Terrain");
+            var terrain = ground.GetComponent<BoxCollider>();
+            terrain.center = new Vector3(0, -0.5f, 0);
+            terrain.size = new Vector3(2000, 1, 2000);
+            generator.enemyPlacementLayer = 1 << ground.layer;
+            player.enemyLayer = 1 << LayerMask.NameToLayer("Enemy");
+            var around = Child("EnemyGeneratorTrigger", player.gameObject, false);
+            around.tag = "EnemyGeneratorTrigger";
+            var sphere = around.AddComponent<SphereCollider>();
+            sphere.isTrigger = true;
+            sphere.size = new Vector3(500, 200, 500);
+            for (int i = 0; i < 2; i++)
+            {
+                var enemy = generator.enemies[i];
+                enemy.type = i == 0 ? Constants.EnemyType.kEnemyStag : Constants.EnemyType.kEnemyCompsagnathus;
+                enemy.canAttack = true;
+                enemy.distanceCheckValue = 2;
+                enemy.damageValue = 10;
+                enemy.speed = 300;
+                var body = new GameObject("Body", typeof(MeshRenderer));
+                body.transform.SetParent(enemy.transform, false);
+                body.AddComponent<EnemyRenderer>().parent = enemy;
+            }
             Add(game.editUI, typeof(EditPanel));
             var joystick = game.joystick.AddComponent<EasyJoystick>();
             joystick.receiverGameObject = game.gameObject;
             var camera = Find<KTCamera>();
             camera.target = camera.targetTransform = player.transform;
+            camera.targetPos = new Vector3(0, 8, -20);
+            camera.targetRotation = new Vector3(15, 0, 0);
             camera.GetComponent<CameraLookAt>().target = player.transform;
             var ui = Find<UIController>();
             var handler = Find<GameplayClickHandler>();

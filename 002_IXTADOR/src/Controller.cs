@@ -955,7 +955,7 @@ public static class Controller
 	 */ 
 	public static void UpdateKills(int type, int units)
 	{
-		string key = killsKey + killsKey.GetHashCode () + type + type.GetHashCode ();
+		string key = killsKey + KTPlayerPrefs.StableHash(killsKey) + type + type.GetHashCode ();
 		SetValue (key, units + GetValue (key));
 	}
 
@@ -964,7 +964,7 @@ public static class Controller
 	 */ 
 	public static void SetAventureStars(int level, int stars)
 	{
-		string key = levelKey + levelKey.GetHashCode () + level + level.GetHashCode ();
+		string key = levelKey + KTPlayerPrefs.StableHash(levelKey) + level + level.GetHashCode ();
 		SetValue (key, stars);
 	}
 
@@ -975,7 +975,7 @@ public static class Controller
 	{
 
 		if (!IsAdventureUnlocked (level)) {
-			string key = levelKey + levelKey.GetHashCode () + level + level.GetHashCode ();
+			string key = levelKey + KTPlayerPrefs.StableHash(levelKey) + level + level.GetHashCode ();
 			SetValue (key, -1/*i.e it has a valid non zero value, so it is considered as a start*/);
 		}
 	}
@@ -985,7 +985,7 @@ public static class Controller
 	 */ 
 	public static bool IsAdventureUnlocked(int level)
 	{
-		string key = levelKey + levelKey.GetHashCode () + level + level.GetHashCode ();
+		string key = levelKey + KTPlayerPrefs.StableHash(levelKey) + level + level.GetHashCode ();
 		int val = GetValue (key);
 
 		if (val != 0 || level == 1) {
@@ -1001,7 +1001,7 @@ public static class Controller
 	public static bool UnlockFamilyMember(int num)
 	{
 		if (!IsFamilyMemberUnlocked(num)) {
-			string key = familyKey + familyKey.GetHashCode () + num + num.GetHashCode ();
+			string key = familyKey + KTPlayerPrefs.StableHash(familyKey) + num + num.GetHashCode ();
 			SetValue (key, -1/*i.e it has a valid non zero value, so it is considered as unlocked*/);
 		}
 
@@ -1013,7 +1013,7 @@ public static class Controller
 	 */ 
 	public static bool IsFamilyMemberUnlocked(int num)
 	{
-		string key = familyKey + familyKey.GetHashCode () + num + num.GetHashCode ();
+		string key = familyKey + KTPlayerPrefs.StableHash(familyKey) + num + num.GetHashCode ();
 		int val = GetValue (key);
 
 		if (val != 0) {
@@ -1029,7 +1029,7 @@ public static class Controller
 	public static void KillFamilyMember(int num)
 	{
 		if (!IsFamilyMemberKilled(num)) {
-			string key = familyDeathKey + familyDeathKey.GetHashCode () + num + num.GetHashCode ();
+			string key = familyDeathKey + KTPlayerPrefs.StableHash(familyDeathKey) + num + num.GetHashCode ();
 			SetValue (key, -1/*i.e it has a valid non zero value, so it is considered as died*/);
 		}
 	}
@@ -1039,7 +1039,7 @@ public static class Controller
 	 */ 
 	public static bool IsFamilyMemberKilled(int num)
 	{
-		string key = familyDeathKey + familyDeathKey.GetHashCode () + num + num.GetHashCode ();
+		string key = familyDeathKey + KTPlayerPrefs.StableHash(familyDeathKey) + num + num.GetHashCode ();
 		int val = GetValue (key);
 
 		if (val != 0) {
@@ -1055,7 +1055,7 @@ public static class Controller
 	public static bool KillEnemyClan(int num)
 	{
 		if (!IsEnemyClanKilled(num)) {
-			string key = enemyClanDeathKey + enemyClanDeathKey.GetHashCode () + num + num.GetHashCode ();
+			string key = enemyClanDeathKey + KTPlayerPrefs.StableHash(enemyClanDeathKey) + num + num.GetHashCode ();
 			SetValue (key, -1/*i.e it has a valid non zero value, so it is considered as died*/);
 		}
 
@@ -1067,7 +1067,7 @@ public static class Controller
 	 */ 
 	public static bool IsEnemyClanKilled(int num)
 	{
-		string key = enemyClanDeathKey + enemyClanDeathKey.GetHashCode () + num + num.GetHashCode ();
+		string key = enemyClanDeathKey + KTPlayerPrefs.StableHash(enemyClanDeathKey) + num + num.GetHashCode ();
 		int val = GetValue (key);
 
 		if (val != 0) {
@@ -1084,7 +1084,7 @@ public static class Controller
 	{
 		if (!IsBossKilled(type)) {
 			string rawKey = bossDeathKey + "_" +type;
-			string key = rawKey + rawKey.GetHashCode ();
+			string key = rawKey + KTPlayerPrefs.StableHash(rawKey);
 			SetValue (key, -1/*i.e it has a valid non zero value, so it is considered as died*/);
 			CheckForWonGame (Constants.BossCategory.kBossNormal);
 		}
@@ -1096,7 +1096,7 @@ public static class Controller
 	public static bool IsBossKilled(Constants.EnemyBossType type)
 	{
 		string rawKey = bossDeathKey + "_" +type;
-		string key = rawKey + rawKey.GetHashCode ();
+		string key = rawKey + KTPlayerPrefs.StableHash(rawKey);
 		int val = GetValue (key);
 
 		if (val != 0) {
@@ -1113,7 +1113,7 @@ public static class Controller
 	{
 		if (!IsSuperBossKilled(type)) {
 			string rawKey = superBossDeathKey + "_" +type;
-			string key = rawKey + rawKey.GetHashCode ();
+			string key = rawKey + KTPlayerPrefs.StableHash(rawKey);
 			SetValue (key, -1/*i.e it has a valid non zero value, so it is considered as died*/);
 			CheckForWonGame (Constants.BossCategory.kBossSuper);
 		}
@@ -1125,7 +1125,7 @@ public static class Controller
 	public static bool IsSuperBossKilled(Constants.EnemyBossType type)
 	{
 		string rawKey = superBossDeathKey + "_" +type;
-		string key = rawKey + rawKey.GetHashCode ();
+		string key = rawKey + KTPlayerPrefs.StableHash(rawKey);
 		int val = GetValue (key);
 
 		if (val != 0) {
@@ -1183,7 +1183,7 @@ public static class Controller
 	 */ 
 	public static int GetLevelStars(int level)
 	{
-		string key = levelKey + levelKey.GetHashCode () + level + level.GetHashCode ();
+		string key = levelKey + KTPlayerPrefs.StableHash(levelKey) + level + level.GetHashCode ();
 		return GetValue (key);
 	}
 
@@ -1231,7 +1231,7 @@ public static class Controller
 	 */ 
 	public static int GetKills(int type)
 	{
-		string key = killsKey + killsKey.GetHashCode() + type + type.GetHashCode ();
+		string key = killsKey + KTPlayerPrefs.StableHash(killsKey) + type + type.GetHashCode ();
 		return GetValue(key);
 	}
 

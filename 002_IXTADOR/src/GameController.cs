@@ -484,7 +484,7 @@ public class GameController : MonoBehaviour
     
     public int GetEnemyTypeNumber (Constants.EnemyType type)
     {
-        int number = 0;
+        int number = (int)type;
         return (number);
     }
     

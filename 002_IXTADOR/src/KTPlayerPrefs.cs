@@ -66,9 +66,17 @@ public static class KTPlayerPrefs
 	{
 		string keyData = string.Empty;
 		
-		keyData = string.Empty +key.GetHashCode()+key;
+		keyData = string.Empty +StableHash(key)+key;
 		
 		return keyData;
+	}
+	
+	// string.GetHashCode changes from run to run on .NET, so saved keys take a hash that stays the same
+	public static int StableHash(string text)
+	{
+		int hash = 17;
+		foreach (char c in text) hash = unchecked(hash * 31 + c);
+		return hash;
 	}
 	
 	private static string GetValue(int val)

@@ -40,6 +40,7 @@ namespace UnityEngine
         public Vector3 size { get => extents * 2; set => extents = value / 2; }
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
+        public bool Intersects(Bounds b) => min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
         public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
         public float SqrDistance(Vector3 p)
         {
@@ -198,7 +199,8 @@ namespace UnityEngine
         public Material material { get => sharedMaterial; set => sharedMaterial = value; }
         public Material[] sharedMaterials { get => shared; set => shared = value; }
         public Material[] materials { get => shared; set => shared = value; }
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
+        internal bool seen;
+        public bool isVisible => seen;
         public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
         internal override Component CloneFor(GameObject owner) { var r = (Renderer)base.CloneFor(owner); r.shared = (Material[])shared.Clone(); return r; }
     }
@@ -343,6 +345,8 @@ namespace UnityEngine
         public static Camera main => GameObject.Scene().Where(g => g.tag == "MainCamera" && g.activeInHierarchy).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
         public Vector3 ScreenToWorldPoint(Vector3 p) => transform.TransformPoint(new Vector3(p.x / Screen.width - 0.5f, p.y / Screen.height - 0.5f, p.z));
         public Vector3 WorldToScreenPoint(Vector3 p) { var l = transform.InverseTransformPoint(p); return new Vector3((l.x + 0.5f) * Screen.width, (l.y + 0.5f) * Screen.height, l.z); }
+        /// <summary>Whether a point lies in the view cone between the clip planes (stand-in only).</summary>
+        internal bool Sees(Vector3 p) { var l = transform.InverseTransformPoint(p); return l.z >= nearClipPlane && l.z <= farClipPlane && Mathf.Max(Mathf.Abs(l.x), Mathf.Abs(l.y)) <= l.z * (float)Math.Tan(fieldOfView * Mathf.Deg2Rad); }
         public Ray ScreenPointToRay(Vector3 p) => new Ray(transform.position, ScreenToWorldPoint(new Vector3(p.x, p.y, 1)) - transform.position);
     }
 
