@@ -55,7 +55,7 @@ public static class Program
         foreach (var type in new[] { typeof(GameplayClickHandler), typeof(MenuClickHandler), typeof(Menu), typeof(Popup) })
         {
             var handler = Scenes.Find(type);
-            var m = type.GetMethod(method);
+            var m = type.GetMethod(method, Type.EmptyTypes);
             if (handler != null && m != null) { m.Invoke(handler, null); return; }
         }
         Console.WriteLine("no handler for " + method);

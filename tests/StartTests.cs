@@ -4,31 +4,178 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class StartTests
+/// <summary>The game's jobs, run from the start example's scenes and commands.</summary>
+public class StartTests : IDisposable
 {
+    static bool installed;
+    readonly StringWriter log = new StringWriter();
+    readonly TextWriter console = Console.Out;
+
     public StartTests()
     {
         PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
         PlayerPrefs.Load();
         Host.Reset();
+        typeof(Controller).GetField("isInitialized", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false); // a fresh start of the player
+        UnityEngine.Random.InitState(7);
+        Application.platform = RuntimePlatform.Android;
+        if (!installed) Scenes.Install();
+        installed = true;
+        Console.SetOut(log);
     }
 
-    [Fact]
-    public void KTPlayerPrefsValueSurvivesReloadFromFile()
+    public void Dispose() => Console.SetOut(console);
+
+    static void Do(params string[] lines)
     {
-        KTPlayerPrefs.SetInt("currency", 250);
-        PlayerPrefs.Load();
-        Assert.Equal(250, KTPlayerPrefs.GetInt("currency"));
+        foreach (var line in lines) Program.Command(line.Split(' '));
     }
 
-    [Fact]
-    public void SplashLoadsGamePlaySceneAfterOneSecond()
+    static void Play()
     {
         SceneManager.LoadScene("Splash");
-        new GameObject("Splash").AddComponent<Splash>();
+        Do("run 2", "click ResumeClicked", "run 8"); // the menu pauses the game half a second in; the camera then turns in and enemies come
+    }
+
+    static string PopupText()
+    {
+        var popup = Scenes.Find<Popup>();
+        return popup.IsPopupActive() ? popup.messageLabel.text : null;
+    }
+
+    [Fact]
+    public void SplashLoadsGamePlaySceneAfterOneSecondWithTheLevelSetUp()
+    {
+        SceneManager.LoadScene("Splash");
         Host.Run(0.9f);
         Assert.Equal("Splash", SceneManager.GetActiveScene().name);
         Host.Run(0.2f);
         Assert.Equal("GamePlayScene", SceneManager.GetActiveScene().name);
+        Assert.Equal(1, Controller.GetLevel());
+        Assert.Equal(250, Controller.GetStrength());
+        Assert.True(GameController.SharedController().HasGameStarted || Scenes.Find<KTPlayer>() != null);
+    }
+
+    [Fact]
+    public void UpgradeIsRefusedWhenCurrencyIsShortAndBoughtWhenItIsNot()
+    {
+        Play();
+        Do("click UpgradeStrength");
+        Assert.Equal(250, Controller.GetStrength());
+        Assert.StartsWith("Not enough Adventure", PopupText());
+        Do("click OkButtonClicked");
+
+        int price = Controller.GetStrengthUpgradePrice();
+        Controller.UpdateCurrency(price);
+        Do("click UpgradeStrength");
+        Assert.True(Controller.GetStrength() > 250);
+        Assert.Equal(0, Controller.GetCurrency());
+        Assert.Equal(price * 2, Controller.GetStrengthUpgradePrice());
+    }
+
+    [Fact]
+    public void AKilledEnemyIsCountedAndSavedAcrossARestart()
+    {
+        Play();
+        var player = Scenes.Find<KTPlayer>();
+        var enemies = Scenes.Find<EnemyGenerator>().enemyPool.GetComponentsInChildren<Enemy>();
+        Assert.NotEmpty(enemies);
+        foreach (var enemy in enemies) enemy.transform.position = player.transform.position + Vector3.forward;
+        Do("run 0.1", "click AttackClicked", "run 1", "click AttackClicked", "run 1");
+
+        int dead = enemies.Count(e => e.State == Constants.EnemyState.kEnemyDead);
+        Assert.True(dead > 0);
+        Assert.Equal(dead * enemies[0].rewardValue, Controller.GetCurrency());
+        Assert.Equal(dead, Controller.GetTotalKills());
+
+        Host.Reset();
+        PlayerPrefs.Load();
+        Assert.Equal(dead * enemies[0].rewardValue, Controller.GetCurrency());
+        Assert.Equal(dead, Controller.GetTotalKills());
+    }
+
+    [Fact]
+    public void APowerIsBoughtWithCurrencyAndUsed()
+    {
+        Play();
+        Controller.UpdateCurrency(Controller.invincibilityPrice);
+        Do("click InvincibilityMenuPressed");
+        Assert.Equal(1, Controller.GetInvincibilites());
+        Assert.Equal(0, Controller.GetCurrency());
+        Do("click InvincibilityPressed");
+        Assert.Equal(0, Controller.GetInvincibilites());
+        Assert.True(Scenes.Find<KTPlayer>().IsInvincible);
+    }
+
+    [Fact]
+    public void VolumeAndQualityArePersisted()
+    {
+        Play();
+        Do("slider musicSlider 0.25", "slider sfxSlider 0.5", "click PersistSoundValues", "toggle lowToggle");
+        PlayerPrefs.Load();
+        Assert.Equal(0.25f, Controller.GetMusicValue(), 3);
+        Assert.Equal(0.5f, Controller.GetSFXValue(), 3);
+        Assert.Equal(Constants.Quality.kQualityLow, Controller.GetQuality());
+    }
+
+    [Fact]
+    public void PurchasesAnswerUnpaidAndRestoreFails()
+    {
+        Play();
+        Do("platform IPhonePlayer", "click PurchaseInApp1", "click RemoveAdsPressed", "click RestorePurchasesPressed");
+        Assert.Contains("purchase failed", log.ToString());
+        Assert.Contains("restore failed", log.ToString());
+        Assert.False(Controller.IsRemoveAdsPurchased());
+        Assert.Equal(0, Controller.GetCurrency());
+    }
+
+    [Fact]
+    public void NoRewardedVideoIsShownAndTheGameGoesOn()
+    {
+        Play();
+        Do("click ShowRewardedVideo");
+        Assert.StartsWith("No Video Available", PopupText());
+        Assert.Equal(0, Controller.GetCurrency());
+        Do("click OkButtonClicked", "click AttackClicked");
+        Assert.Equal(Constants.PlayerState.kPlayerAttacking, Scenes.Find<KTPlayer>().State);
+    }
+
+    [Fact]
+    public void ShareLogsTheShareText()
+    {
+        Play();
+        Do("click SharePressed");
+        Assert.Contains("Share: ", log.ToString());
+    }
+
+    [Fact]
+    public void AnEggHatchesAfterItsMinutesFromTheLayTime()
+    {
+        Controller.SetEggLayTime(1);
+        Assert.Equal(Controller.GetEggLayTime(1) + Controller.egg1HatchTimeInMinutes * 60, Controller.GetEggHatchTime(1));
+        Controller.SetEggLayTime(4, -100);
+        Assert.InRange(Controller.GetEggHatchTime(4) - (Controller.GetCurrentTime() - 100 + Controller.egg4HatchTimeInMinutes * 60), -2, 0);
+    }
+
+    [Fact]
+    public void KTPlayerPrefsReadsBackAfterReloadAndAMissingKeyIsZero()
+    {
+        KTPlayerPrefs.SetInt("currency", 250);
+        PlayerPrefs.Load();
+        Assert.Equal(250, KTPlayerPrefs.GetInt("currency"));
+        Assert.Equal(0, KTPlayerPrefs.GetInt("never set"));
+    }
+
+    [Fact]
+    public void AnEnemyDiesOnceItsHealthIsGoneAndPaysOnce()
+    {
+        Play();
+        var enemy = Scenes.Find<EnemyGenerator>().enemyPool.GetComponentsInChildren<Enemy>()[0];
+        Assert.False(enemy.ApplyDamage(enemy.maxHealth - 1));
+        Assert.False(enemy.IsHealthZero);
+        Assert.True(enemy.ApplyDamage(1));
+        Assert.Equal(Constants.EnemyState.kEnemyDead, enemy.State);
+        Assert.False(enemy.ApplyDamage(1));
+        Assert.Equal(enemy.rewardValue, Controller.GetCurrency());
     }
 }
