@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    const string Help = "commands: run SECONDS | click METHOD | slider NAME VALUE | toggle NAME | joystick X Y | release | key NAME | gui CAPTION | platform NAME | scene NAME | state | quit";
+    const string Help = "commands: run SECONDS | click METHOD [NUMBER] | slider NAME VALUE | toggle NAME | joystick X Y | release | key NAME | gui CAPTION | platform NAME | scene NAME | state | quit";
 
     public static void Main()
     {
@@ -35,7 +35,7 @@ public static class Program
         switch (words[0])
         {
             case "run": Host.Run(Number(words[1])); break;
-            case "click": Click(words[1]); Host.Frame(); break;
+            case "click": Click(words[1], words.Length > 2 ? words[2] : null); Host.Frame(); break;
             case "slider": Named<Slider>(words[1]).value = Number(words[2]); Host.Frame(); break;
             case "toggle": Named<Toggle>(words[1]).isOn = true; Host.Frame(); break;
             case "joystick": Scenes.Find<EasyJoystick>().Move(new Vector2(Number(words[1]), Number(words[2]))); Host.Frame(); break;
@@ -49,14 +49,14 @@ public static class Program
         }
     }
 
-    /// <summary>Presses a UI button: calls the named handler method of the scene.</summary>
-    static void Click(string method)
+    /// <summary>Presses a UI button: calls the named handler method of the scene, with the button's number if it has one.</summary>
+    static void Click(string method, string number)
     {
-        foreach (var type in new[] { typeof(GameplayClickHandler), typeof(MenuClickHandler), typeof(Menu), typeof(Popup) })
+        foreach (var type in new[] { typeof(GameplayClickHandler), typeof(MenuClickHandler), typeof(Menu), typeof(Popup), typeof(FamilyPanel), typeof(EditPanel) })
         {
             var handler = Scenes.Find(type);
-            var m = type.GetMethod(method, Type.EmptyTypes);
-            if (handler != null && m != null) { m.Invoke(handler, null); return; }
+            var m = type.GetMethod(method, number == null ? Type.EmptyTypes : new[] { typeof(int) });
+            if (handler != null && m != null) { m.Invoke(handler, number == null ? null : new object[] { int.Parse(number) }); return; }
         }
         Console.WriteLine("no handler for " + method);
     }
@@ -70,7 +70,9 @@ public static class Program
             $"strength {Controller.GetStrength()}, attack {Controller.GetAttack()}, magic {Controller.GetMagicPoints()}, " +
             $"music {Controller.GetMusicValue()}, sfx {Controller.GetSFXValue()}, quality {Controller.GetQuality()}");
         Console.WriteLine($"kills {Controller.GetTotalKills()}, invincibilities {Controller.GetInvincibilites()}, healings {Controller.GetHealings()}, " +
-            $"fireballs {Controller.GetFireballs()}, lightnings {Controller.GetLightenings()}, avatar {Controller.GetAvatarMatIndex()}");
+            $"fireballs {Controller.GetFireballs()}, lightnings {Controller.GetLightenings()}, avatar {Controller.GetAvatarMatIndex()}, " +
+            $"family {string.Join("", Enumerable.Range(1, 4).Select(i => Controller.IsFamilyMemberUnlocked(i) ? i.ToString() : "-"))}, " +
+            $"eggs hatched {string.Join("", Enumerable.Range(1, 4).Select(i => Controller.GetEggHatched(i) ? i.ToString() : "-"))}");
         var player = Scenes.Find<KTPlayer>();
         if (player != null)
             Console.WriteLine($"player {player.State} at {player.transform.position}, playing {player.model.GetComponent<Animation>().playing}, " +

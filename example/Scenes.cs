@@ -128,7 +128,14 @@ public static class Scenes
             ui.sfxSlider.onValueChanged.AddListener(v => handler.SFXValueChanged());
             Toggles(ui.qualityButton);
         }
-        if (name == "MenuScene") Toggles(Find<Menu>().qualityButton);
+        if (name == "MenuScene")
+        {
+            var menu = Find<Menu>();
+            Toggles(menu.qualityButton);
+            var family = (FamilyPanel)Add(menu.myClanMenu.gameObject, typeof(FamilyPanel)); // the family's eggs beside my clan
+            family.familyMember1.AddComponent<Animation>();
+            family.familyMember2.AddComponent<Animation>();
+        }
     }
 
     static void Toggles(QualityButton quality)

@@ -178,4 +178,28 @@ public class StartTests : IDisposable
         Assert.False(enemy.ApplyDamage(1));
         Assert.Equal(enemy.rewardValue, Controller.GetCurrency());
     }
+
+    [Fact]
+    public void AnEggHatchesInTheFamilyPanelWhenItsTimeRunsOutAndTheNextEggIsLaid()
+    {
+        Controller.UnlockFamilyMember(1);
+        Controller.SetEggLayTime(1, 2 - Controller.egg1HatchTimeInMinutes * 60);
+        SceneManager.LoadScene("MenuScene");
+        Do("run 1", "click ShowMyClan", "click CheckForVisibleMembers", "run 1");
+        Assert.False(Controller.GetEggHatched(1));
+        Do("run 1.5");
+        Assert.True(Controller.GetEggHatched(1));
+        Assert.InRange(Controller.GetEggLayTime(2), Controller.GetCurrentTime() - 2, Controller.GetCurrentTime());
+        Assert.False(Controller.GetEggHatched(2));
+    }
+
+    [Fact]
+    public void TheChosenAvatarMaterialIsSavedAndWornAfterEditing()
+    {
+        Play();
+        Do("click EditPressed", "click MatButtonPressed 2", "click EditBackPressed");
+        Assert.Equal(2, Controller.GetAvatarMatIndex());
+        var wings = GameController.SharedController().editUI.GetComponent<EditPanel>().mats[2].wingsMat;
+        Assert.Same(wings, Scenes.Find<KTPlayer>().myRenderer.mainRenderer.materials[1]);
+    }
 }
