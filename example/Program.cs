@@ -77,6 +77,8 @@ public static class Program
         if (player != null)
             Console.WriteLine($"player {player.State} at {player.transform.position}, playing {player.model.GetComponent<Animation>().playing}, " +
                 $"started {GameController.SharedController().HasGameStarted}, enemies {Scenes.Find<EnemyGenerator>().enemyPool.GetComponentsInChildren<Enemy>().Length}");
+        if (player != null)
+            Console.WriteLine($"book picked {Controller.IsBookPicked(Constants.BookType.kBookNature)}, log touched {Controller.IsLogTouched(Constants.LogOwner.kOwnerPlayer, 1, -1)}, task done {Controller.IsTaskCompleted(1)}");
         foreach (var enemy in Scenes.Find<EnemyGenerator>()?.enemyPool.GetComponentsInChildren<Enemy>() ?? new Enemy[0])
             Console.WriteLine($"enemy {enemy.Type} {enemy.State} at {enemy.transform.position}");
         var popup = Scenes.Find<Popup>();

@@ -114,6 +114,18 @@ public static class Scenes
                 body.transform.SetParent(enemy.transform, false);
                 body.AddComponent<EnemyRenderer>().parent = enemy;
             }
+            var book = Place<Book>("Book", new Vector3(0, 0, 3), true);
+            book.type = Constants.BookType.kBookNature;
+            book.collectionText = "Book of Nature";
+            var log = Place<Log>("Log", new Vector3(3, 0, 0), false);
+            log.owner = Constants.LogOwner.kOwnerPlayer;
+            log.logNumber = 1;
+            log.mateNumber = -1;
+            var task = Place<Task>("Task", new Vector3(-3, 0, 0), true);
+            task.taskNumber = 1;
+            task.miniTaskNumber = -1;
+            task.taskText = "Task 1";
+            task.mainObject = task.gameObject;
             Add(game.editUI, typeof(EditPanel));
             var joystick = game.joystick.AddComponent<EasyJoystick>();
             joystick.receiverGameObject = game.gameObject;
@@ -136,6 +148,15 @@ public static class Scenes
             family.familyMember1.AddComponent<Animation>();
             family.familyMember2.AddComponent<Animation>();
         }
+    }
+
+    /// <summary>A world object on the ground that the player walks into.</summary>
+    static T Place<T>(string name, Vector3 at, bool trigger) where T : Component
+    {
+        var g = Make(name, name, typeof(BoxCollider));
+        g.transform.position = at;
+        g.GetComponent<BoxCollider>().isTrigger = trigger;
+        return (T)Add(g, typeof(T));
     }
 
     static void Toggles(QualityButton quality)

@@ -202,4 +202,21 @@ public class StartTests : IDisposable
         var wings = GameController.SharedController().editUI.GetComponent<EditPanel>().mats[2].wingsMat;
         Assert.Same(wings, Scenes.Find<KTPlayer>().myRenderer.mainRenderer.materials[1]);
     }
+
+    [Fact]
+    public void TheBookLogAndTaskAreTakenWhenThePlayerWalksIntoThemAndSaved()
+    {
+        Play();
+        var player = Scenes.Find<KTPlayer>();
+        foreach (var place in new[] { new Vector3(0, 0, 3), new Vector3(3, 0, 0), new Vector3(-3, 0, 0) })
+        {
+            player.transform.position = place;
+            Do("run 0.2");
+        }
+        Assert.True(Controller.IsBookPicked(Constants.BookType.kBookNature));
+        Assert.False(Scenes.Find<Book>("Book").gameObject.activeSelf);
+        Assert.True(Controller.IsLogTouched(Constants.LogOwner.kOwnerPlayer, 1, -1));
+        Assert.True(Controller.IsTaskCompleted(1));
+        Assert.Equal(100 + 1000, Controller.GetCurrency());
+    }
 }
