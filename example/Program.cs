@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    const string Help = "commands: run SECONDS | click METHOD [NUMBER] | slider NAME VALUE | toggle NAME | joystick X Y | release | key NAME | gui CAPTION | platform NAME | scene NAME | state | quit";
+    const string Help = "commands: run SECONDS | click METHOD [NUMBER] | slider NAME VALUE | toggle NAME | joystick X Y | release | drag DX DY | key NAME | gui CAPTION | platform NAME | scene NAME | state | quit";
 
     public static void Main()
     {
@@ -40,6 +40,8 @@ public static class Program
             case "toggle": Named<Toggle>(words[1]).isOn = true; Host.Frame(); break;
             case "joystick": Scenes.Find<EasyJoystick>().Move(new Vector2(Number(words[1]), Number(words[2]))); Host.Frame(); break;
             case "release": Scenes.Find<EasyJoystick>().Release(); Host.Frame(); break;
+            case "drag": Input.mouseButtons[0] = true; Input.SetAxis("Mouse X", Number(words[1])); Input.SetAxis("Mouse Y", Number(words[2])); Host.Frame();
+                Input.mouseButtons[0] = false; Input.SetAxis("Mouse X", 0); Input.SetAxis("Mouse Y", 0); break;
             case "key": Input.Press(arg); Host.Frame(); Input.Release(arg); Host.Frame(); break;
             case "gui": GUI.pressed = arg; Host.Frame(); break;
             case "platform": Application.platform = Enum.Parse<RuntimePlatform>(arg); break;
@@ -52,11 +54,16 @@ public static class Program
     /// <summary>Presses a UI button: calls the named handler method of the scene, with the button's number if it has one.</summary>
     static void Click(string method, string number)
     {
-        foreach (var type in new[] { typeof(GameplayClickHandler), typeof(MenuClickHandler), typeof(Menu), typeof(Popup), typeof(FamilyPanel), typeof(EditPanel) })
+        foreach (var type in new[] { typeof(GameplayClickHandler), typeof(MenuClickHandler), typeof(Menu), typeof(Popup), typeof(FamilyPanel), typeof(EditPanel),
+            typeof(dragon_animationControl), typeof(dragon_simpleSubstance) })
         {
             var handler = Scenes.Find(type);
-            var m = type.GetMethod(method, number == null ? Type.EmptyTypes : new[] { typeof(int) });
-            if (handler != null && m != null) { m.Invoke(handler, number == null ? null : new object[] { int.Parse(number) }); return; }
+            var m = type.GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (number == null ? 0 : 1));
+            if (handler != null && m != null)
+            {
+                m.Invoke(handler, number == null ? null : new[] { Convert.ChangeType(Number(number), m.GetParameters()[0].ParameterType) });
+                return;
+            }
         }
         Console.WriteLine("no handler for " + method);
     }
@@ -66,6 +73,16 @@ public static class Program
 
     static void State()
     {
+        var dragon = Scenes.Find<dragonAnimationDemo>();
+        if (dragon != null)
+        {
+            var body = Scenes.Find<dragon_simpleSubstance>().bodyMaterial;
+            Console.WriteLine($"dragon at {dragon.transform.position}, animator {dragon.GetComponent<Animator>().state}, gliding {dragon.GetComponent<Animator>().GetBool("gliding")}, " +
+                $"camera at {Scenes.Find<cameraViewObject>().transform.position}, body hue {body.GetProceduralFloat("BodyHue")}");
+            foreach (var part in dragon.GetComponentsInChildren<MeshRenderer>())
+                Console.WriteLine($"part {part.name}: {string.Join(", ", ((ProceduralMaterial)part.sharedMaterial).Inputs())}");
+            return;
+        }
         Console.WriteLine($"scene {SceneManager.GetActiveScene().name}, level {Controller.GetLevel()}, currency {Controller.GetCurrency()}, " +
             $"strength {Controller.GetStrength()}, attack {Controller.GetAttack()}, magic {Controller.GetMagicPoints()}, " +
             $"music {Controller.GetMusicValue()}, sfx {Controller.GetSFXValue()}, quality {Controller.GetQuality()}");

@@ -65,6 +65,14 @@ public static class Scenes
                 Make("Unlocker", null, typeof(DependentUnlocker));
                 Make("Player", "Player", typeof(KTPlayer));
                 break;
+            case "DragonDemo": // 001_part's dragon customisation and animation demo
+                Make("Main Camera", "MainCamera", typeof(Camera), typeof(cameraViewObject));
+                Make("Dragon", null, typeof(Animator), typeof(dragonHeight), typeof(dragonAnimationDemo));
+                Make("Controls", null, typeof(dragon_simpleSubstance), typeof(dragon_animationControl));
+                Make("Touch", null, typeof(J_EasyTouchTemplate), typeof(J_EasyJoystickTemplate), typeof(J_EasyButtonTemplate));
+                Make("Corner Left", null, typeof(bord));
+                Make("Corner Right", null, typeof(bord));
+                break;
             default:
                 Debug.Log("No scene named " + name);
                 return;
@@ -139,6 +147,27 @@ public static class Scenes
             ui.musicSlider.onValueChanged.AddListener(v => handler.MusicValueChanged());
             ui.sfxSlider.onValueChanged.AddListener(v => handler.SFXValueChanged());
             Toggles(ui.qualityButton);
+        }
+        if (name == "DragonDemo")
+        {
+            var dragon = Find<dragonAnimationDemo>().gameObject;
+            var body = Find<dragon_simpleSubstance>().bodyMaterial;
+            Find<dragon_animationControl>().target = dragon;
+            Find<Camera>().transform.position = new Vector3(0, 2, -6);
+            Find<bord>("Corner Left").type = 1;
+            Find<bord>("Corner Right").type = 2;
+            ProceduralMaterial fins = null;
+            foreach (var type in new[] { typeof(SFB_DragonMatchCarapace), typeof(SFB_DragonMatchFins), typeof(SFB_DragonMatchHead_A), typeof(SFB_DragonMatchHead_B),
+                typeof(SFB_DragonMatchHead_C), typeof(SFB_DragonMatchSaddle), typeof(SFB_DragonMatchSpikes), typeof(SFB_DragonMatchTail_A), typeof(SFB_DragonMatchTail_B) })
+            {
+                var part = Child(type.Name.Substring("SFB_DragonMatch".Length), dragon, false);
+                var material = (ProceduralMaterial)Placeholder(typeof(ProceduralMaterial), part.name, part, false);
+                part.AddComponent<MeshRenderer>().sharedMaterial = material;
+                var match = Add(part, type);
+                type.GetField("bodyMaterial").SetValue(match, body); // each part matches the body's colours
+                if (match is SFB_DragonMatchFins) fins = material;
+                if (match is SFB_DragonMatchHead_C head) head.finMaterial = fins;
+            }
         }
         if (name == "MenuScene")
         {

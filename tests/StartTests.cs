@@ -219,4 +219,37 @@ public class StartTests : IDisposable
         Assert.True(Controller.IsTaskCompleted(1));
         Assert.Equal(100 + 1000, Controller.GetCurrency());
     }
+
+    [Fact]
+    public void TheDragonsPartsTakeTheBodyColourChosenInTheDemo()
+    {
+        SceneManager.LoadScene("DragonDemo");
+        Do("run 0.2", "click BodyHue 0.3", "click BodyLightness 0.6", "click RebuildTexturesBody", "run 0.1");
+        var parts = Scenes.Find<dragonAnimationDemo>().GetComponentsInChildren<MeshRenderer>().ToDictionary(r => r.name, r => (ProceduralMaterial)r.sharedMaterial);
+        Assert.Equal(0.3f, parts["Spikes"].GetProceduralFloat("SpikesHue"));
+        Assert.Equal(0.3f, parts["Head_A"].GetProceduralFloat("RidgesHue"));
+        Assert.Equal(0.6f, parts["Tail_B"].GetProceduralFloat("TailSpikeLightness"));
+        Assert.Empty(parts["Saddle"].Inputs()); // the saddle follows the weathering alone
+    }
+
+    [Fact]
+    public void TheDemoPlaysTheNamedAnimationsAndTheCameraOrbits()
+    {
+        SceneManager.LoadScene("DragonDemo");
+        var dragon = Scenes.Find<dragonAnimationDemo>();
+        var animator = dragon.GetComponent<Animator>();
+        Do("run 0.2", "click Walk");
+        Assert.Equal("walk", animator.state);
+        Do("key f");
+        Assert.Equal("startFlying", animator.state);
+        Do("run 5");
+        Assert.True(animator.GetBool("gliding"));
+        Do("click SwitchToFlying", "run 2");
+        Assert.Equal(2f, dragon.transform.position.y, 2);
+        var camera = Scenes.Find<cameraViewObject>().transform;
+        var before = camera.position;
+        Do("drag 4 0");
+        Assert.NotEqual(before.x, camera.position.x);
+        Assert.Equal(before.magnitude, camera.position.magnitude, 2);
+    }
 }

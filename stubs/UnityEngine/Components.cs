@@ -189,6 +189,8 @@ namespace UnityEngine
         public Color GetProceduralColor(string inputName) => colors.TryGetValue(inputName, out var v) ? v : new Color(0, 0, 0, 0);
         public void RebuildTextures() { }
         public void RebuildTexturesImmediately() { }
+        /// <summary>The float inputs set, as name=value (stand-in only).</summary>
+        public IEnumerable<string> Inputs() { foreach (var f in floats) yield return f.Key + "=" + f.Value; }
     }
 
     public class Renderer : Component
