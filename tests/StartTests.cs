@@ -252,4 +252,19 @@ public class StartTests : IDisposable
         Assert.NotEqual(before.x, camera.position.x);
         Assert.Equal(before.magnitude, camera.position.magnitude, 2);
     }
+
+    [Fact]
+    public void TheLevelFollowsAllCurrencyEverEarnedAndUpgradePointsStopAtTen()
+    {
+        Assert.Equal(1, Controller.GetLevel());
+        Controller.UpdateCurrency(Controller.levelIncrementScore * 2 + 1);
+        Controller.UpdateCurrency(-Controller.levelIncrementScore * 2); // spending keeps the level
+        Assert.Equal(3, Controller.GetLevel());
+        Assert.Equal(1, Controller.GetCurrency());
+
+        Controller.Init();
+        for (int i = 0; i < 12; i++) Controller.UpdateStrength();
+        Assert.Equal(250 + 12 * 20, Controller.GetStrength());
+        Assert.Equal(10, Controller.GetStrengthPoints());
+    }
 }
