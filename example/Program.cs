@@ -90,6 +90,9 @@ public static class Program
             $"fireballs {Controller.GetFireballs()}, lightnings {Controller.GetLightenings()}, avatar {Controller.GetAvatarMatIndex()}, " +
             $"family {string.Join("", Enumerable.Range(1, 4).Select(i => Controller.IsFamilyMemberUnlocked(i) ? i.ToString() : "-"))}, " +
             $"eggs hatched {string.Join("", Enumerable.Range(1, 4).Select(i => Controller.GetEggHatched(i) ? i.ToString() : "-"))}");
+        string Killed(Func<Constants.EnemyBossType, bool> killed) => string.Join(" ", Enum.GetValues<Constants.EnemyBossType>().Skip(1).Where(killed));
+        Console.WriteLine($"bosses killed {Killed(Controller.IsBossKilled)}, super bosses killed {Killed(Controller.IsSuperBossKilled)}, " +
+            $"enemy clans killed {string.Join("", Enumerable.Range(1, 4).Select(i => Controller.IsEnemyClanKilled(i) ? i.ToString() : "-"))}");
         var player = Scenes.Find<KTPlayer>();
         if (player != null)
             Console.WriteLine($"player {player.State} at {player.transform.position}, playing {player.model.GetComponent<Animation>().playing}, " +

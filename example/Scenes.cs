@@ -78,13 +78,13 @@ public static class Scenes
                 return;
         }
         foreach (var g in roots) foreach (var c in g.GetComponents<Component>()) Wire(c, g);
+        Join(name);
         foreach (var c in built.SelectMany(g => g.GetComponents<Component>()).ToArray())
             if (c.GetType().GetField("model")?.GetValue(c) is GameObject model && model.GetComponent<Animation>() == null)
             {
                 var clips = model.AddComponent<Animation>();
                 foreach (var key in Enum.GetNames(typeof(Constants.PlayerAnimKeys))) clips[key].speed = 1;
             }
-        Join(name);
         foreach (var g in roots) g.SetActive(g.GetComponent<Popup>() == null); // a popup waits hidden
     }
 
@@ -114,13 +114,7 @@ public static class Scenes
             {
                 var enemy = generator.enemies[i];
                 enemy.type = i == 0 ? Constants.EnemyType.kEnemyStag : Constants.EnemyType.kEnemyCompsagnathus;
-                enemy.canAttack = true;
-                enemy.distanceCheckValue = 2;
-                enemy.damageValue = 10;
-                enemy.speed = 300;
-                var body = new GameObject("Body", typeof(MeshRenderer));
-                body.transform.SetParent(enemy.transform, false);
-                body.AddComponent<EnemyRenderer>().parent = enemy;
+                Fighter(enemy);
             }
             var book = Place<Book>("Book", new Vector3(0, 0, 3), true);
             book.type = Constants.BookType.kBookNature;
@@ -134,6 +128,32 @@ public static class Scenes
             task.miniTaskNumber = -1;
             task.taskText = "Task 1";
             task.mainObject = task.gameObject;
+            player.sphereRadius = 30; // how far a call for help reaches
+            var bonfires = Find<BonfireController>();
+            for (int i = 0; i < 4; i++) // the family stands about the world; once found, each goes home to its clan's bonfire
+            {
+                var member = player.familyMembers[i];
+                member.familyNumber = i + 1;
+                member.isHelpful = true;
+                member.speed = 300;
+                member.transform.SetParent(null, false);
+                member.transform.position = new Vector3(0, 0, i % 2 == 0 ? -6 : 6) * (i < 2 ? 1 : 10);
+                member.homeTransform = bonfires.clanBonefireObjects[i].transform;
+                member.homeTransform.position = new Vector3(4 * i - 6, 0, -8);
+            }
+            var boss = Boss<EnemyBoss>("Boss", new Vector3(0, 0, -40), Constants.EnemyType.kEnemyHorse, 2);
+            boss.bossType = Constants.EnemyBossType.kBossHorse;
+            var superBoss = Boss<EnemyBoss>("Super Boss", new Vector3(-40, 0, -40), Constants.EnemyType.kEnemyDarkLord, 3);
+            superBoss.bossCategory = Constants.BossCategory.kBossSuper;
+            superBoss.bossType = Constants.EnemyBossType.kBossDarkLord;
+            var clan = Boss<EnemyClanBoss>("Enemy Clan Boss", new Vector3(40, 0, -40), Constants.EnemyType.kEnemyClan, 4);
+            clan.enemyClanNumber = 1;
+            var unlocker = Find<DependentUnlocker>(); // the boss opens the way to the enemy clan, the clan to the super boss
+            unlocker.scheduleTimeInMinutes = 0.5f;
+            unlocker.dependentBossItems = new[] { new DependentBossObject { bossType = boss.bossType, myGroup = boss.myCompleteGroup, myMapItem = boss.myCompleteGroup.GetComponent<bl_MiniMapItem>(),
+                mainGroup = clan.myCompleteGroup, mapItem = clan.myCompleteGroup.GetComponent<bl_MiniMapItem>(), dependentEnemyClanNumber = clan.enemyClanNumber } };
+            unlocker.dependentEnemyClanItems = new[] { new DependentEnemyClanObject { enemyClanNUmber = clan.enemyClanNumber, myGroup = clan.myCompleteGroup, myMapItem = clan.myCompleteGroup.GetComponent<bl_MiniMapItem>(),
+                mainGroup = new[] { superBoss.myCompleteGroup }, mapItem = new[] { superBoss.myCompleteGroup.GetComponent<bl_MiniMapItem>() }, dependentSuperBossType = new[] { superBoss.bossType } } };
             Add(game.editUI, typeof(EditPanel));
             var joystick = game.joystick.AddComponent<EasyJoystick>();
             joystick.receiverGameObject = game.gameObject;
@@ -186,6 +206,45 @@ public static class Scenes
         g.transform.position = at;
         g.GetComponent<BoxCollider>().isTrigger = trigger;
         return (T)Add(g, typeof(T));
+    }
+
+    static void Fighter(Enemy enemy)
+    {
+        enemy.canAttack = true;
+        enemy.distanceCheckValue = 2;
+        enemy.damageValue = 10;
+        enemy.speed = 300;
+        var body = new GameObject("Body", typeof(MeshRenderer));
+        body.transform.SetParent(enemy.transform, false);
+        body.AddComponent<EnemyRenderer>().parent = enemy;
+    }
+
+    /// <summary>A boss in its group out in the world: the player coming near provokes it; its task shows once it is killed.</summary>
+    static T Boss<T>(string name, Vector3 at, Constants.EnemyType type, int taskNumber) where T : Component
+    {
+        var group = Make(name + " Group", null, typeof(SphereCollider), typeof(EnemyTrigger), typeof(EnemyCreatorPlace), typeof(bl_MiniMapItem));
+        group.transform.position = at;
+        var near = group.GetComponent<SphereCollider>();
+        near.isTrigger = true;
+        near.size = new Vector3(30, 10, 30);
+        var place = group.GetComponent<EnemyCreatorPlace>();
+        place.smallEnemies = new Enemy[0];
+        place.bigEnemy = (Enemy)Add(Child(name, group, false), typeof(Enemy));
+        place.bigEnemy.type = type;
+        place.bigEnemy.isColliderTriggerEnemy = place.bigEnemy.canColliderTriggerEnemyBeAttacked = true;
+        Fighter(place.bigEnemy);
+        group.GetComponent<EnemyTrigger>().creatorPlace = place;
+        group.GetComponent<EnemyTrigger>().type = Constants.EnemyTriggerType.kEnemyTriggerBig;
+        var task = Place<Task>(name + " Task", at + new Vector3(0, 0, 5), true);
+        roots.Remove(task.gameObject); // hidden until the boss is killed
+        task.taskNumber = taskNumber;
+        task.miniTaskNumber = -1;
+        task.taskText = "Task " + taskNumber;
+        task.mainObject = task.gameObject;
+        var boss = place.bigEnemy.gameObject.AddComponent<T>();
+        typeof(T).GetField("myCompleteGroup").SetValue(boss, group);
+        typeof(T).GetField("task").SetValue(boss, task);
+        return boss;
     }
 
     static void Toggles(QualityButton quality)

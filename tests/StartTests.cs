@@ -221,6 +221,36 @@ public class StartTests : IDisposable
     }
 
     [Fact]
+    public void WalkingIntoAFamilyMemberFindsItLaysItsEggAndItComesWhenCalled()
+    {
+        Play();
+        var player = Scenes.Find<KTPlayer>();
+        player.transform.position = player.familyMembers[0].transform.position;
+        Do("run 0.2");
+        Assert.True(Controller.IsFamilyMemberUnlocked(1));
+        Assert.False(Controller.IsFamilyMemberUnlocked(2));
+        Assert.InRange(Controller.GetEggLayTime(1), Controller.GetCurrentTime() - 2, Controller.GetCurrentTime());
+        Do("click CallClicked");
+        Assert.True(player.familyMembers[0].IsHelping);
+        Assert.False(player.familyMembers[1].IsHelping);
+    }
+
+    [Fact]
+    public void KillingTheBossRecordsItShowsItsTaskAndLaterTheEnemyClan()
+    {
+        Play();
+        var boss = Scenes.Find<EnemyBoss>("Boss").GetComponent<Enemy>();
+        Scenes.Find<KTPlayer>().transform.position = boss.transform.position + new Vector3(0, 0, 3); // into the boss's trigger: it comes to fight
+        Do("run 0.5");
+        for (int i = 0; i < 8 && boss.State != Constants.EnemyState.kEnemyDead; i++) Do("click AttackClicked", "run 1");
+        Assert.True(Controller.IsBossKilled(Constants.EnemyBossType.kBossHorse));
+        Assert.True(Scenes.Find<Task>("Boss Task").gameObject.activeSelf);
+        Assert.False(Scenes.Find<EnemyClanBoss>("Enemy Clan Boss").gameObject.activeInHierarchy);
+        Do("run 31");
+        Assert.True(Scenes.Find<EnemyClanBoss>("Enemy Clan Boss").gameObject.activeInHierarchy);
+    }
+
+    [Fact]
     public void TheDragonsPartsTakeTheBodyColourChosenInTheDemo()
     {
         SceneManager.LoadScene("DragonDemo");

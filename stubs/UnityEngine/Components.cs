@@ -31,6 +31,9 @@ namespace UnityEngine
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => angularVelocity += torque;
         public void Sleep() => velocity = angularVelocity = Vector3.zero;
         public void WakeUp() { }
+        /// <summary>Stand-in only: 1 on each axis the constraints leave free to move, 0 on a frozen one.</summary>
+        internal Vector3 freeAxes => new Vector3((constraints & RigidbodyConstraints.FreezePositionX) == 0 ? 1 : 0,
+            (constraints & RigidbodyConstraints.FreezePositionY) == 0 ? 1 : 0, (constraints & RigidbodyConstraints.FreezePositionZ) == 0 ? 1 : 0);
     }
 
     public struct Bounds

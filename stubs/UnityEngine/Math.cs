@@ -48,7 +48,16 @@ namespace UnityEngine
         public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-        public static Vector3 Slerp(Vector3 a, Vector3 b, float t) => Lerp(a, b, t);
+        /// <summary>Turns a towards b by the fraction t of the angle between them (about the up side when they are opposite), its length lerped; a zero vector lerps.</summary>
+        public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            if (a.sqrMagnitude < 1e-10f || b.sqrMagnitude < 1e-10f) return Lerp(a, b, t);
+            var axis = Cross(a, b);
+            if (axis.sqrMagnitude < 1e-10f && Dot(a, b) < 0) axis = Cross(Cross(a, up), a).sqrMagnitude > 1e-10f ? Cross(Cross(a, up), a) : Cross(a, right);
+            float angle = (float)Math.Acos(Mathf.Clamp(Dot(a.normalized, b.normalized), -1, 1)) * Mathf.Rad2Deg;
+            return Quaternion.AngleAxis(angle * t, axis) * a.normalized * Mathf.Lerp(a.magnitude, b.magnitude, t);
+        }
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
         {
