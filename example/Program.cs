@@ -89,6 +89,7 @@ public static class Program
         Console.WriteLine($"kills {Controller.GetTotalKills()}, invincibilities {Controller.GetInvincibilites()}, healings {Controller.GetHealings()}, " +
             $"fireballs {Controller.GetFireballs()}, lightnings {Controller.GetLightenings()}, avatar {Controller.GetAvatarMatIndex()}, " +
             $"family {string.Join("", Enumerable.Range(1, 4).Select(i => Controller.IsFamilyMemberUnlocked(i) ? i.ToString() : "-"))}, " +
+            $"helping {string.Join("", Scenes.Find<KTPlayer>()?.familyMembers.Select(m => m.IsHelping ? m.familyNumber.ToString() : "-") ?? new[] { "----" })}, " +
             $"eggs hatched {string.Join("", Enumerable.Range(1, 4).Select(i => Controller.GetEggHatched(i) ? i.ToString() : "-"))}");
         string Killed(Func<Constants.EnemyBossType, bool> killed) => string.Join(" ", Enum.GetValues<Constants.EnemyBossType>().Skip(1).Where(killed));
         Console.WriteLine($"bosses killed {Killed(Controller.IsBossKilled)}, super bosses killed {Killed(Controller.IsSuperBossKilled)}, " +
@@ -96,7 +97,7 @@ public static class Program
         var player = Scenes.Find<KTPlayer>();
         if (player != null)
             Console.WriteLine($"player {player.State} at {player.transform.position}, playing {player.model.GetComponent<Animation>().playing}, " +
-                $"started {GameController.SharedController().HasGameStarted}, enemies {Scenes.Find<EnemyGenerator>().enemyPool.GetComponentsInChildren<Enemy>().Length}");
+                $"camera at {Camera.main.transform.position}, started {GameController.SharedController().HasGameStarted}, enemies {Scenes.Find<EnemyGenerator>().enemyPool.GetComponentsInChildren<Enemy>().Length}");
         if (player != null)
             Console.WriteLine($"book picked {Controller.IsBookPicked(Constants.BookType.kBookNature)}, log touched {Controller.IsLogTouched(Constants.LogOwner.kOwnerPlayer, 1, -1)}, task done {Controller.IsTaskCompleted(1)}");
         foreach (var enemy in Scenes.Find<EnemyGenerator>()?.enemyPool.GetComponentsInChildren<Enemy>() ?? new Enemy[0])

@@ -157,10 +157,18 @@ public static class Scenes
             Add(game.editUI, typeof(EditPanel));
             var joystick = game.joystick.AddComponent<EasyJoystick>();
             joystick.receiverGameObject = game.gameObject;
-            var camera = Find<KTCamera>();
-            camera.target = camera.targetTransform = player.transform;
-            camera.targetPos = new Vector3(0, 8, -20);
+            var camera = Find<KTCamera>(); // a child of the player, turning about the player's model in the player's space
+            camera.transform.SetParent(player.transform, false);
+            camera.target = player.model.transform;
+            camera.targetTransform = player.transform;
+            camera.targetPos = new Vector3(0, 40, -100); // 8 up and 20 behind at the player's starting scale, 0.2
             camera.targetRotation = new Vector3(15, 0, 0);
+            camera.topTargetPos = new Vector3(0, 150, 0); // 30 over the player, looking down
+            camera.topTargetRotation = new Vector3(90, 0, 0);
+            player.canHighFly = true;
+            var body = player.GetComponent<Rigidbody>(); // heavy enough to come down against DoPhysics's lift while gliding; drag brings it to rest
+            body.mass = 100;
+            body.drag = 2;
             camera.GetComponent<CameraLookAt>().target = player.transform;
             var ui = Find<UIController>();
             var handler = Find<GameplayClickHandler>();

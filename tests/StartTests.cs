@@ -221,7 +221,7 @@ public class StartTests : IDisposable
     }
 
     [Fact]
-    public void WalkingIntoAFamilyMemberFindsItLaysItsEggAndItComesWhenCalled()
+    public void WalkingIntoAFamilyMemberFindsItLaysItsEggAndItComesWhenCalledFarFromTheStart()
     {
         Play();
         var player = Scenes.Find<KTPlayer>();
@@ -230,9 +230,29 @@ public class StartTests : IDisposable
         Assert.True(Controller.IsFamilyMemberUnlocked(1));
         Assert.False(Controller.IsFamilyMemberUnlocked(2));
         Assert.InRange(Controller.GetEggLayTime(1), Controller.GetCurrentTime() - 2, Controller.GetCurrentTime());
+        Do("joystick 0 -20", "run 4", "release", "run 2"); // walks away and comes to rest; the camera follows, so the enemies about the player are in view
+        Assert.InRange(Vector3.Distance(player.transform.position, Vector3.zero), 15, 40);
+        Assert.Equal(0, player.GetComponent<Rigidbody>().velocity.magnitude, 0);
         Do("click CallClicked");
         Assert.True(player.familyMembers[0].IsHelping);
         Assert.False(player.familyMembers[1].IsHelping);
+    }
+
+    [Fact]
+    public void TheCameraTurnsOverThePlayerAndBackAndFlyingLiftsThePlayerUntilItIsReleased()
+    {
+        Play();
+        var player = Scenes.Find<KTPlayer>();
+        Do("click CameraClicked", "run 5");
+        Assert.Equal(player.transform.position + new Vector3(0, 30, 0), Camera.main.transform.position);
+        Do("click CameraClicked", "run 5");
+        Assert.Equal(player.transform.TransformPoint(new Vector3(0, 40, -100)), Camera.main.transform.position);
+
+        Do("joystick 0 20", "run 0.5", "click FlyPressed", "run 5");
+        Assert.InRange(player.transform.position.y, 35, 45);
+        Do("click FlyReleased", "release", "run 15");
+        Assert.InRange(player.transform.position.y, 0, 0.1f);
+        Assert.Equal(0, player.GetComponent<Rigidbody>().velocity.magnitude, 1);
     }
 
     [Fact]

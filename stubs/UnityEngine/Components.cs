@@ -26,7 +26,9 @@ namespace UnityEngine
         public CollisionDetectionMode collisionDetectionMode;
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            if (!isKinematic) velocity += mode == ForceMode.Impulse || mode == ForceMode.Force ? force / mass : force;
+            if (isKinematic) return;
+            if (mode == ForceMode.Force || mode == ForceMode.Acceleration) force *= Time.fixedDeltaTime; // a force acts over the fixed step
+            velocity += mode == ForceMode.Impulse || mode == ForceMode.Force ? force / mass : force;
         }
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => angularVelocity += torque;
         public void Sleep() => velocity = angularVelocity = Vector3.zero;
@@ -34,6 +36,15 @@ namespace UnityEngine
         /// <summary>Stand-in only: 1 on each axis the constraints leave free to move, 0 on a frozen one.</summary>
         internal Vector3 freeAxes => new Vector3((constraints & RigidbodyConstraints.FreezePositionX) == 0 ? 1 : 0,
             (constraints & RigidbodyConstraints.FreezePositionY) == 0 ? 1 : 0, (constraints & RigidbodyConstraints.FreezePositionZ) == 0 ? 1 : 0);
+        /// <summary>Stand-in only: one fixed step of dt. Gravity acts until a collider of this body meets one of the ground (static, solid colliders),
+        /// which stops its fall; then drag, and motion with the frozen axes held. No solver.</summary>
+        internal void Step(Collider[] ground, float dt)
+        {
+            bool grounded = GetComponents<Collider>().Any(c => c.enabled && !c.isTrigger && ground.Any(g => g.bounds.Intersects(c.bounds)));
+            if (useGravity && !grounded) velocity += Physics.gravity * dt;
+            else if (grounded && velocity.y < 0) velocity = new Vector3(velocity.x, 0, velocity.z);
+            transform.position += Vector3.Scale(velocity *= Mathf.Clamp01(1 - drag * dt), freeAxes) * dt;
+        }
     }
 
     public struct Bounds
