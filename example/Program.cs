@@ -98,10 +98,14 @@ public static class Program
         if (player != null)
             Console.WriteLine($"player {player.State} at {player.transform.position}, playing {player.model.GetComponent<Animation>().playing}, " +
                 $"camera at {Camera.main.transform.position}, started {GameController.SharedController().HasGameStarted}, enemies {Scenes.Find<EnemyGenerator>().enemyPool.GetComponentsInChildren<Enemy>().Length}");
+        var ui = Scenes.Find<UIController>();
+        if (player != null)
+            Console.WriteLine($"health {ui.healthSlider.GetComponent<Slider>().value}, water {ui.waterSlider.GetComponent<Slider>().value:0.####}, " +
+                $"game over {ui.gameOverItems.activeSelf}, message {(ui.msgText.gameObject.activeInHierarchy ? ui.msgText.text?.Replace('\n', ' ') : "none")}");
         if (player != null)
             Console.WriteLine($"book picked {Controller.IsBookPicked(Constants.BookType.kBookNature)}, log touched {Controller.IsLogTouched(Constants.LogOwner.kOwnerPlayer, 1, -1)}, task done {Controller.IsTaskCompleted(1)}");
         foreach (var enemy in Scenes.Find<EnemyGenerator>()?.enemyPool.GetComponentsInChildren<Enemy>() ?? new Enemy[0])
-            Console.WriteLine($"enemy {enemy.Type} {enemy.State} at {enemy.transform.position}");
+            Console.WriteLine($"enemy {enemy.Type} {enemy.State} at {enemy.transform.position}, health {enemy.energyBar.valueCurrent}");
         var popup = Scenes.Find<Popup>();
         if (popup != null && popup.IsPopupActive()) Console.WriteLine("popup: " + popup.messageLabel.text.Replace('\n', ' '));
     }

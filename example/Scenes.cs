@@ -170,7 +170,14 @@ public static class Scenes
             body.mass = 100;
             body.drag = 2;
             camera.GetComponent<CameraLookAt>().target = player.transform;
+            foreach (var fireball in new[] { player.fireballPrefab, player.greenFireballPrefab, player.blueFireballPrefab }) // heavy enough to land among the enemies, and bouncy
+            {
+                fireball.GetComponent<Rigidbody>().mass = 5;
+                fireball.GetComponent<BoxCollider>().material = new PhysicMaterial { bounciness = 0.5f };
+            }
             var ui = Find<UIController>();
+            ui.gameOverItems.SetActive(false);
+            ui.gameOverMessageText.gameObject.SetActive(false);
             var handler = Find<GameplayClickHandler>();
             ui.musicSlider.onValueChanged.AddListener(v => handler.MusicValueChanged());
             ui.sfxSlider.onValueChanged.AddListener(v => handler.SFXValueChanged());
@@ -318,6 +325,7 @@ public static class Scenes
         {
             var shared = prefab ? null : roots.Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
             if (shared != null && typeof(MonoBehaviour).IsAssignableFrom(type)) return shared;
+            if (type == typeof(Text) && !prefab) host = Child(name + " Badge", host, false); // a text sits on its own badge or button, which the game may switch off
             var g = Child(name, host, prefab, type == typeof(RectTransform));
             if (typeof(Transform).IsAssignableFrom(type)) return g.transform;
             var c = Add(g, type == typeof(Renderer) ? typeof(MeshRenderer) : type == typeof(Collider) ? typeof(BoxCollider) : type);

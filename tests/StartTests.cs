@@ -105,6 +105,27 @@ public class StartTests : IDisposable
         Do("click InvincibilityPressed");
         Assert.Equal(0, Controller.GetInvincibilites());
         Assert.True(Scenes.Find<KTPlayer>().IsInvincible);
+
+        var enemies = Scenes.Find<EnemyGenerator>().enemyPool.GetComponentsInChildren<Enemy>();
+        int before = enemies.Sum(e => e.energyBar.valueCurrent);
+        Do("click FireballPressed", "run 3"); // it lands, bounces, explodes and harms the enemies about
+        Assert.True(enemies.Sum(e => e.energyBar.valueCurrent) < before);
+    }
+
+    [Fact]
+    public void APlayerLeftAmongEnemiesDiesTheGameEndsAndRestartReloadsTheScene()
+    {
+        Play();
+        var ui = Scenes.Find<UIController>();
+        Assert.False(ui.gameOverItems.activeSelf);
+        Do("run 60");
+        Assert.Equal(Constants.PlayerState.kPlayerDead, Scenes.Find<KTPlayer>().State);
+        Assert.Equal(0, ui.healthSlider.GetComponent<UnityEngine.UI.Slider>().value);
+        Assert.True(ui.gameOverItems.activeSelf);
+        Do("click RestartClicked", "run 1");
+        Assert.False(ui);
+        Assert.Equal(250, Scenes.Find<UIController>().healthSlider.GetComponent<UnityEngine.UI.Slider>().value);
+        Assert.False(Scenes.Find<UIController>().gameOverItems.activeSelf);
     }
 
     [Fact]

@@ -48,7 +48,7 @@ public class KTSlider : MonoBehaviour
 				SliderEmpty();
 			}
 		}
-		else if(slider.value < 0.2f)
+		else if(slider.value < slider.maxValue * 0.2f)
 		{
 			if(SliderLessThan20 != null && !hasCalledLessThan20Delegate)
 			{
@@ -67,7 +67,7 @@ public class KTSlider : MonoBehaviour
 			slider.value = slider.maxValue;
 		}
 
-		if(slider.value > 0.2f && hasCalledLessThan20Delegate)
+		if(slider.value > slider.maxValue * 0.2f && hasCalledLessThan20Delegate)
 		{
 			hasCalledLessThan20Delegate = false;
 		}

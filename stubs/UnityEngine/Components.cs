@@ -37,12 +37,20 @@ namespace UnityEngine
         internal Vector3 freeAxes => new Vector3((constraints & RigidbodyConstraints.FreezePositionX) == 0 ? 1 : 0,
             (constraints & RigidbodyConstraints.FreezePositionY) == 0 ? 1 : 0, (constraints & RigidbodyConstraints.FreezePositionZ) == 0 ? 1 : 0);
         /// <summary>Stand-in only: one fixed step of dt. Gravity acts until a collider of this body meets one of the ground (static, solid colliders),
-        /// which stops its fall; then drag, and motion with the frozen axes held. No solver.</summary>
-        internal void Step(Collider[] ground, float dt)
+        /// which stops its fall, or turns it back by the collider material's bounciness; a solid collider of another body stops the motion into its side;
+        /// then drag, and motion with the frozen axes held. No solver.</summary>
+        internal void Step(Collider[] solid, float dt)
         {
-            bool grounded = GetComponents<Collider>().Any(c => c.enabled && !c.isTrigger && ground.Any(g => g.bounds.Intersects(c.bounds)));
+            var mine = GetComponents<Collider>().Where(c => c.enabled && !c.isTrigger).ToArray();
+            bool grounded = mine.Any(c => solid.Any(g => g.attachedRigidbody == null && g.bounds.Intersects(c.bounds)));
             if (useGravity && !grounded) velocity += Physics.gravity * dt;
-            else if (grounded && velocity.y < 0) velocity = new Vector3(velocity.x, 0, velocity.z);
+            else if (grounded && velocity.y < 0) velocity = new Vector3(velocity.x, -velocity.y * mine.Max(c => c.material?.bounciness ?? 0), velocity.z);
+            foreach (var c in mine)
+                foreach (var other in solid.Where(o => o.attachedRigidbody != null && o.attachedRigidbody != this && o.bounds.Intersects(c.bounds)))
+                {
+                    var into = Vector3.Scale(other.bounds.center - c.bounds.center, new Vector3(1, 0, 1)).normalized; // side by side
+                    velocity -= into * Mathf.Max(0, Vector3.Dot(velocity, into));
+                }
             transform.position += Vector3.Scale(velocity *= Mathf.Clamp01(1 - drag * dt), freeAxes) * dt;
         }
     }
@@ -68,9 +76,12 @@ namespace UnityEngine
         }
     }
 
+    public class PhysicMaterial : Object { public float bounciness, dynamicFriction = 0.6f, staticFriction = 0.6f; }
+
     public class Collider : Component
     {
         public bool enabled = true, isTrigger;
+        public PhysicMaterial material;
         public Vector3 center = Vector3.zero, size = Vector3.one;
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         /// <summary>An axis-aligned box round the object's position, scaled by its transform.</summary>
