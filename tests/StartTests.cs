@@ -204,11 +204,11 @@ public class StartTests : IDisposable
     public void AnEggHatchesInTheFamilyPanelWhenItsTimeRunsOutAndTheNextEggIsLaid()
     {
         Controller.UnlockFamilyMember(1);
-        Controller.SetEggLayTime(1, 2 - Controller.egg1HatchTimeInMinutes * 60);
+        Controller.SetEggLayTime(1, 3 - Controller.egg1HatchTimeInMinutes * 60); // due in 3 s of the wall clock, counted down in frames once shown
         SceneManager.LoadScene("MenuScene");
         Do("run 1", "click ShowMyClan", "click CheckForVisibleMembers", "run 1");
         Assert.False(Controller.GetEggHatched(1));
-        Do("run 1.5");
+        Do("run 2.5");
         Assert.True(Controller.GetEggHatched(1));
         Assert.InRange(Controller.GetEggLayTime(2), Controller.GetCurrentTime() - 2, Controller.GetCurrentTime());
         Assert.False(Controller.GetEggHatched(2));
