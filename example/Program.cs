@@ -103,6 +103,9 @@ public static class Program
             Console.WriteLine($"health {ui.healthSlider.GetComponent<Slider>().value}, water {ui.waterSlider.GetComponent<Slider>().value:0.####}, " +
                 $"game over {ui.gameOverItems.activeSelf}, message {(ui.msgText.gameObject.activeInHierarchy ? ui.msgText.text?.Replace('\n', ' ') : "none")}");
         if (player != null)
+            Console.WriteLine($"drink button {ui.drinkButton.gameObject.activeSelf}, fog {Scenes.Find<CaveArea>().innerFogEffects[0].activeSelf}, flare {Scenes.Find<LensFlare>().gameObject.activeSelf}, " +
+                $"live combination {Array.FindIndex(Scenes.Find<LiveSceneHandler>().liveCombinations, c => c.activeSelf) + 1}, crate at {Scenes.Find<WakeOnTouch>().transform.position}");
+        if (player != null)
             Console.WriteLine($"book picked {Controller.IsBookPicked(Constants.BookType.kBookNature)}, log touched {Controller.IsLogTouched(Constants.LogOwner.kOwnerPlayer, 1, -1)}, task done {Controller.IsTaskCompleted(1)}");
         foreach (var enemy in Scenes.Find<EnemyGenerator>()?.enemyPool.GetComponentsInChildren<Enemy>() ?? new Enemy[0])
             Console.WriteLine($"enemy {enemy.Type} {enemy.State} at {enemy.transform.position}, health {enemy.energyBar.valueCurrent}");

@@ -141,6 +141,7 @@ public static class Scenes
                 member.homeTransform = bonfires.clanBonefireObjects[i].transform;
                 member.homeTransform.position = new Vector3(4 * i - 6, 0, -8);
             }
+            World(player);
             var boss = Boss<EnemyBoss>("Boss", new Vector3(0, 0, -40), Constants.EnemyType.kEnemyHorse, 2);
             boss.bossType = Constants.EnemyBossType.kBossHorse;
             var superBoss = Boss<EnemyBoss>("Super Boss", new Vector3(-40, 0, -40), Constants.EnemyType.kEnemyDarkLord, 3);
@@ -178,6 +179,9 @@ public static class Scenes
             var ui = Find<UIController>();
             ui.gameOverItems.SetActive(false);
             ui.gameOverMessageText.gameObject.SetActive(false);
+            ui.drinkButton.gameObject.SetActive(false);
+            var clanColours = (EnemyClanMatIndex)Add(clan.gameObject, typeof(EnemyClanMatIndex)); // it wears its clan's material set
+            clanColours.matIndex = 2;
             var handler = Find<GameplayClickHandler>();
             ui.musicSlider.onValueChanged.AddListener(v => handler.MusicValueChanged());
             ui.sfxSlider.onValueChanged.AddListener(v => handler.SFXValueChanged());
@@ -212,6 +216,57 @@ public static class Scenes
             family.familyMember1.AddComponent<Animation>();
             family.familyMember2.AddComponent<Animation>();
         }
+    }
+
+    /// <summary>The world's scripted objects: along the way ahead of the player (+z) water, fire, a mushroom, a cave, the wise cat,
+    /// a special-effect enemy's area, a breakable prop and a flare; a tree trunk where member 2 runs home; boundaries at the world's edge.</summary>
+    static void World(KTPlayer player)
+    {
+        var water = Place<ScrollingUVs_Layers>("Water", new Vector3(0, -0.25f, 11), false);
+        water.GetComponent<BoxCollider>().size = new Vector3(4, 0.5f, 4);
+        water.gameObject.AddComponent<MeshRenderer>();
+        Place<Fire>("Fire", new Vector3(0, 0, 15), true);
+        Place<BoxCollider>("Mushroom", new Vector3(0, 0, 17), false);
+        Place<CaveArea>("CaveArea", new Vector3(0, 0, 23), true).GetComponent<BoxCollider>().size = new Vector3(4, 4, 4);
+        Place<WiseObject>("WiseCat", new Vector3(0, 0, 28), true).tips = new[] { "Drink at the water when it runs low.", "A mushroom fills you up again." };
+        var special = Make("Special Enemy", null);
+        special.transform.position = new Vector3(5, 0, 33);
+        var enemy = (Enemy)Add(special, typeof(Enemy));
+        enemy.type = Constants.EnemyType.kEnemyStag;
+        enemy.isColliderTriggerEnemy = true; // idle where it stands, not to be provoked
+        var effect = Host.Prefab("Special Effect", typeof(BoxCollider), typeof(EffectSettings));
+        effect.tag = "SpecialEffect";
+        var attack = special.AddComponent<SpecialEffectEnemy>();
+        attack.specialEffect = effect;
+        Wire(attack, special);
+        var area = Place<SpecialEffectTrigger>("Special Area", new Vector3(0, 0, 33), true);
+        area.GetComponent<BoxCollider>().size = new Vector3(4, 4, 4);
+        area.specialEnemy = attack;
+        var prop = Place<WakeOnTouch>("Crate", new Vector3(0, 0, 38), false);
+        prop.resetPlacement = true;
+        foreach (var piece in new[] { prop.gameObject, Child("Fragment 1", prop.gameObject, false), Child("Fragment 2", prop.gameObject, false) })
+        {
+            var body = piece.AddComponent<Rigidbody>(); // asleep in place until woken
+            body.isKinematic = true;
+            body.useGravity = false;
+            if (piece == prop.gameObject) continue;
+            piece.transform.localPosition = new Vector3(piece.name == "Fragment 1" ? -0.5f : 0.5f, 1, 0);
+            piece.AddComponent<MeshRenderer>();
+            piece.AddComponent<BreakableFragment>();
+        }
+        var flare = Make("Flare", null, typeof(MeshRenderer), typeof(FlareDisabler));
+        flare.transform.position = new Vector3(0, 3, 45);
+        Child("Lens Flare", flare, false).AddComponent<LensFlare>();
+        var trunk = Place<Trunk>("Tree", new Vector3(-2.2f, 0, -3), false);
+        trunk.gameObject.AddComponent<Rigidbody>();
+        trunk.gameObject.AddComponent<MeshRenderer>();
+        trunk.gameObject.AddComponent<AudioSource>().clip = new AudioClip();
+        foreach (var side in new[] { Vector3.forward, Vector3.back, Vector3.left, Vector3.right })
+            Place<BoxCollider>("BoundaryCollider", side * 1000, false).size = new Vector3(side.x == 0 ? 2000 : 1, 50, side.z == 0 ? 2000 : 1);
+        var live = Make("Live Scene", null, typeof(LiveSceneHandler)).GetComponent<LiveSceneHandler>();
+        live.liveCombinations = new[] { Child("Combination 1", live.gameObject, false), Child("Combination 2", live.gameObject, false) };
+        foreach (var combination in live.liveCombinations) combination.SetActive(false);
+        Child("Mesh", player.model, false).AddComponent<AnimMovementStopper>(); // holds its place in the model whatever the clip
     }
 
     /// <summary>A world object on the ground that the player walks into.</summary>

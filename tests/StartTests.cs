@@ -31,11 +31,15 @@ public class StartTests : IDisposable
         foreach (var line in lines) Program.Command(line.Split(' '));
     }
 
-    static void Play()
+    static void Play(float seconds = 8)
     {
         SceneManager.LoadScene("Splash");
-        Do("run 2", "click ResumeClicked", "run 8"); // the menu pauses the game half a second in; the camera then turns in and enemies come
+        Do("run 2", "click ResumeClicked", "run " + seconds); // the menu pauses the game half a second in; the camera then turns in and enemies come about 6 s on
     }
+
+    static float Value(KTSlider slider) => slider.GetComponent<UnityEngine.UI.Slider>().value;
+
+    static void Put(Component who, float x, float z) => who.transform.position = new Vector3(x, 0, z);
 
     static string PopupText()
     {
@@ -191,7 +195,7 @@ public class StartTests : IDisposable
     public void AnEnemyDiesOnceItsHealthIsGoneAndPaysOnce()
     {
         Play();
-        var enemy = Scenes.Find<EnemyGenerator>().enemyPool.GetComponentsInChildren<Enemy>()[0];
+        var enemy = Scenes.Find<EnemyGenerator>().enemyPool.GetComponentsInChildren<Enemy>().First(e => e.State != Constants.EnemyState.kEnemyFree);
         Assert.False(enemy.ApplyDamage(enemy.maxHealth - 1));
         Assert.False(enemy.IsHealthZero);
         Assert.True(enemy.ApplyDamage(1));
@@ -289,6 +293,150 @@ public class StartTests : IDisposable
         Assert.False(Scenes.Find<EnemyClanBoss>("Enemy Clan Boss").gameObject.activeInHierarchy);
         Do("run 31");
         Assert.True(Scenes.Find<EnemyClanBoss>("Enemy Clan Boss").gameObject.activeInHierarchy);
+        var colours = Scenes.Find<EnemyClanMatIndex>(); // in its clan's colours
+        Assert.Same(GameController.SharedController().editUI.GetComponent<EditPanel>().mats[colours.matIndex].bodyMat, colours.myRenderer.mainRenderer.materials[0]);
+    }
+
+    [Fact]
+    public void WaterShowsTheDrinkButtonDrinkingFillsItAndTheMushroomRefillsEverything()
+    {
+        Play(1);
+        var ui = Scenes.Find<UIController>();
+        var player = Scenes.Find<KTPlayer>();
+        Put(player, 0, 11);
+        Do("run 0.2");
+        Assert.True(ui.drinkButton.gameObject.activeSelf);
+        float water = Value(ui.waterSlider);
+        Do("click DrinkButtonPressed", "run 2");
+        Assert.InRange(Value(ui.waterSlider), water + 0.09f, water + 0.11f);
+        Assert.NotEqual(0, Scenes.Find<ScrollingUVs_Layers>().GetComponent<Renderer>().sharedMaterial.mainTextureOffset.x);
+        Put(player, 0, 0);
+        Do("run 0.2");
+        Assert.False(ui.drinkButton.gameObject.activeSelf);
+
+        ui.healthSlider.DecrementSliderValue(100);
+        ui.waterSlider.DecrementSliderValue(0.5f);
+        Put(player, 0, 17);
+        Do("run 0.2");
+        Assert.False(Scenes.Find<BoxCollider>("Mushroom").gameObject.activeSelf);
+        Assert.Equal(250, Value(ui.healthSlider));
+        Assert.Equal(1, Value(ui.waterSlider), 2);
+    }
+
+    [Fact]
+    public void StandingInFireAndASpecialEnemysEffectWoundThePlayer()
+    {
+        Play(1);
+        var ui = Scenes.Find<UIController>();
+        var player = Scenes.Find<KTPlayer>();
+        Put(player, 0, 15);
+        Do("run 0.1");
+        Put(player, 0, 0);
+        Do("run 0.1");
+        float health = Value(ui.healthSlider);
+        Assert.InRange(health, 250 - 5 * 7, 250 - 5 * 4); // 5 each physics step inside
+
+        Put(player, 0, 33); // into the special enemy's area: its effect comes every 2 s
+        Do("run 2");
+        Assert.Equal(health, Value(ui.healthSlider));
+        Do("run 1");
+        Assert.Equal(health - 10, Value(ui.healthSlider));
+        Assert.Equal(Constants.PlayerState.kPlayerTakingDamage, player.State);
+        Put(player, 0, 0);
+        Do("run 0.1");
+        Assert.False(Scenes.Find<SpecialEffectEnemy>().IsInvoking("PerformSpecialEffect"));
+    }
+
+    [Fact]
+    public void TheCaveTurnsItsFogOnAndOffAndTheWiseCatTellsItsTipsInTurn()
+    {
+        Play(1);
+        var player = Scenes.Find<KTPlayer>();
+        var fog = Scenes.Find<CaveArea>().innerFogEffects;
+        Assert.DoesNotContain(fog, f => f.activeSelf);
+        Put(player, 0, 23);
+        Do("run 0.1");
+        Assert.All(fog, f => Assert.True(f.activeSelf));
+        Put(player, 0, 0);
+        Do("run 0.1");
+        Put(player, 0, 23);
+        Do("run 0.1");
+        Assert.DoesNotContain(fog, f => f.activeSelf);
+
+        var message = Scenes.Find<UIController>().msgText;
+        var tips = Scenes.Find<WiseObject>().tips;
+        Put(player, 0, 28);
+        Do("run 0.1");
+        Assert.Equal(tips[0], message.text);
+        Do("run 5");
+        Assert.False(message.gameObject.activeSelf);
+        Put(player, 0, 0);
+        Do("run 0.1");
+        Put(player, 0, 28);
+        Do("run 0.1");
+        Assert.Equal(tips[1], message.text);
+        Assert.True(message.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void AMemberTurnsAsideAtTheTrunkThePlayerBumpsItAndWakesTheCrateWhoseFragmentsGoOutOfView()
+    {
+        Play(1);
+        var player = Scenes.Find<KTPlayer>();
+        var member = player.familyMembers[1];
+        var state = typeof(FamilyMember).GetField("state", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        Put(player, 0, 6); // finds member 2, which runs home past the trunk
+        bool turned = false;
+        for (int i = 0; i < 90; i++, Host.Frame()) turned |= (Constants.FamilyMemberState)state.GetValue(member) == Constants.FamilyMemberState.kFamilyMemberChangingDirection;
+        Assert.True(turned);
+        var trunk = Scenes.Find<Trunk>();
+        Put(player, -1.65f, -3);
+        Do("run 0.1");
+        Assert.True(trunk.GetComponent<AudioSource>().isPlaying);
+
+        var crate = Scenes.Find<WakeOnTouch>();
+        var fragments = crate.GetComponentsInChildren<BreakableFragment>();
+        Assert.True(crate.GetComponent<Rigidbody>().isKinematic);
+        Put(player, 0, 37.45f);
+        Do("run 0.5");
+        Assert.False(crate.GetComponent<Rigidbody>().isKinematic);
+        Assert.True(crate.transform.position.z > 38.5f);
+        Assert.All(fragments, f => Assert.True(f));
+        Put(player, 0, 100); // the camera looks away from the fragments and is far from the crate
+        Do("run 0.1");
+        Assert.All(fragments, f => Assert.False(f));
+        Assert.True(trunk.GetComponent<Rigidbody>().isKinematic); // out of view
+        Do("run 16");
+        Assert.Equal(new Vector3(0, 0, 38), crate.transform.position);
+    }
+
+    [Fact]
+    public void AnEnemyRunningIntoTheWorldsEdgeDies()
+    {
+        Play();
+        var enemy = Scenes.Find<EnemyGenerator>().enemyPool.GetComponentsInChildren<Enemy>().First(e => e.State != Constants.EnemyState.kEnemyFree);
+        Put(enemy, 0, 999);
+        Do("run 0.1");
+        Assert.False(enemy.gameObject.activeSelf); // dead and removed
+    }
+
+    [Fact]
+    public void TheFlareShowsInViewAModelPartHoldsItsPlaceAndEachStartSwitchesOnTheNextLiveCombination()
+    {
+        Play(1);
+        var flare = Scenes.Find<LensFlare>().gameObject;
+        Assert.True(flare.activeSelf);
+        Put(Scenes.Find<KTPlayer>(), 0, 100); // the camera looks away from it
+        Do("run 0.1");
+        Assert.False(flare.activeSelf);
+        var part = Scenes.Find<AnimMovementStopper>().transform;
+        part.localPosition = Vector3.one;
+        Do("run 0.1");
+        Assert.Equal(Vector3.zero, part.localPosition);
+
+        Assert.Equal(new[] { true, false }, Scenes.Find<LiveSceneHandler>().liveCombinations.Select(c => c.activeSelf));
+        Do("click RestartClicked", "run 0.5");
+        Assert.Equal(new[] { false, true }, Scenes.Find<LiveSceneHandler>().liveCombinations.Select(c => c.activeSelf));
     }
 
     [Fact]

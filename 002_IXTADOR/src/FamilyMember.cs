@@ -112,6 +112,9 @@ public class FamilyMember : MonoBehaviour
 	}
 	
 	void Update() {
+		if (state == Constants.FamilyMemberState.kFamilyMemberRunning || state == Constants.FamilyMemberState.kFamilyMemberRunningBack || state == Constants.FamilyMemberState.kFamilyMemberChangingDirection) {
+			CheckInFront();
+		}
 		RotateOnSlope();
 		UpdateAirTime();
 		

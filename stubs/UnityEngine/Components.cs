@@ -37,7 +37,7 @@ namespace UnityEngine
         internal Vector3 freeAxes => new Vector3((constraints & RigidbodyConstraints.FreezePositionX) == 0 ? 1 : 0,
             (constraints & RigidbodyConstraints.FreezePositionY) == 0 ? 1 : 0, (constraints & RigidbodyConstraints.FreezePositionZ) == 0 ? 1 : 0);
         /// <summary>Stand-in only: one fixed step of dt. Gravity acts until a collider of this body meets one of the ground (static, solid colliders),
-        /// which stops its fall, or turns it back by the collider material's bounciness; a solid collider of another body stops the motion into its side;
+        /// which stops its fall, or turns it back by the collider material's bounciness; a solid collider of another body, kinematic or no lighter, stops the motion into its side (a lighter one yields);
         /// then drag, and motion with the frozen axes held. No solver.</summary>
         internal void Step(Collider[] solid, float dt)
         {
@@ -46,7 +46,7 @@ namespace UnityEngine
             if (useGravity && !grounded) velocity += Physics.gravity * dt;
             else if (grounded && velocity.y < 0) velocity = new Vector3(velocity.x, -velocity.y * mine.Max(c => c.material?.bounciness ?? 0), velocity.z);
             foreach (var c in mine)
-                foreach (var other in solid.Where(o => o.attachedRigidbody != null && o.attachedRigidbody != this && o.bounds.Intersects(c.bounds)))
+                foreach (var other in solid.Where(o => o.attachedRigidbody is Rigidbody r && r != this && (r.isKinematic || r.mass >= mass) && o.bounds.Intersects(c.bounds)))
                 {
                     var into = Vector3.Scale(other.bounds.center - c.bounds.center, new Vector3(1, 0, 1)).normalized; // side by side
                     velocity -= into * Mathf.Max(0, Vector3.Dot(velocity, into));
@@ -154,7 +154,7 @@ namespace UnityEngine
             var d = direction.normalized; bool found = false;
             foreach (var c in Colliders(layerMask))
             {
-                if (!Slab(c.bounds, origin, d, out float t) || t > maxDistance || (found && t >= hitInfo.distance)) continue;
+                if (c.bounds.Contains(origin) || !Slab(c.bounds, origin, d, out float t) || t > maxDistance || (found && t >= hitInfo.distance)) continue; // as the engine, no hit from inside
                 found = true;
                 hitInfo = new RaycastHit { collider = c, distance = t, point = origin + d * t, normal = -d };
             }
