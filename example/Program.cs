@@ -83,6 +83,12 @@ public static class Program
                 Console.WriteLine($"part {part.name}: {string.Join(", ", ((ProceduralMaterial)part.sharedMaterial).Inputs())}");
             return;
         }
+        if (Scenes.Find<GUIController>() != null)
+        {
+            var shown = GameObject.FindGameObjectsWithTag("Finish").FirstOrDefault();
+            Console.WriteLine($"model {shown?.name ?? "none"}, turned {shown?.transform.eulerAngles.y:0.#}, camera turned {Camera.main.transform.eulerAngles}");
+            return;
+        }
         Console.WriteLine($"scene {SceneManager.GetActiveScene().name}, level {Controller.GetLevel()}, currency {Controller.GetCurrency()}, " +
             $"strength {Controller.GetStrength()}, attack {Controller.GetAttack()}, magic {Controller.GetMagicPoints()}, " +
             $"music {Controller.GetMusicValue()}, sfx {Controller.GetSFXValue()}, quality {Controller.GetQuality()}");
@@ -98,6 +104,9 @@ public static class Program
         if (player != null)
             Console.WriteLine($"player {player.State} at {player.transform.position}, playing {player.model.GetComponent<Animation>().playing}, " +
                 $"camera at {Camera.main.transform.position}, started {GameController.SharedController().HasGameStarted}, enemies {Scenes.Find<EnemyGenerator>().enemyPool.GetComponentsInChildren<Enemy>().Length}");
+        var avatar = Scenes.Find<MenuAvatar>();
+        if (avatar != null)
+            Console.WriteLine($"avatar playing {avatar.myAnimation.playing}, camera at {Camera.main.transform.position} turned {Camera.main.transform.eulerAngles}, following {Camera.main.GetComponent<SmoothFollow>().enabled}");
         var ui = Scenes.Find<UIController>();
         if (player != null)
             Console.WriteLine($"health {ui.healthSlider.GetComponent<Slider>().value}, water {ui.waterSlider.GetComponent<Slider>().value:0.####}, " +

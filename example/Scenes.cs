@@ -47,15 +47,16 @@ public static class Scenes
                 Make("Splash", null, typeof(Splash));
                 break;
             case "MenuScene":
-                Make("Main Camera", "MainCamera", typeof(Camera), typeof(AudioListener));
+                Make("Main Camera", "MainCamera", typeof(Camera), typeof(AudioListener), typeof(CameraMove), typeof(SmoothFollow));
                 Make("Menu", null, typeof(Menu), typeof(MenuClickHandler));
+                Make("MenuAvatar", null, typeof(Animation), typeof(MenuAvatar));
                 Make("Popup", null, typeof(Popup));
                 Make("MenuPlayer", "Player", typeof(MenuPlayer));
                 Make("MenuEnemy", null, typeof(MenuEnemy));
                 break;
             case "GamePlayScene":
                 Make("Main Camera", "MainCamera", typeof(KTCamera), typeof(AudioListener));
-                Make("UI", null, typeof(UIController), typeof(GUIController));
+                Make("UI", null, typeof(UIController));
                 Make("GameController", null, typeof(GameController), typeof(GameplayClickHandler), typeof(ShareController));
                 Make("Popup", null, typeof(Popup));
                 Make("SoundManager", null, typeof(SoundManager));
@@ -72,6 +73,10 @@ public static class Scenes
                 Make("Touch", null, typeof(J_EasyTouchTemplate), typeof(J_EasyJoystickTemplate), typeof(J_EasyButtonTemplate));
                 Make("Corner Left", null, typeof(bord));
                 Make("Corner Right", null, typeof(bord));
+                break;
+            case "ModelViewer": // the game's model viewer and billing test panel, apart from the game's screen
+                Make("Main Camera", "MainCamera", typeof(Camera), typeof(MouseLook));
+                Make("Viewer", null, typeof(GUIController), typeof(KTInAppTestCS));
                 break;
             default:
                 Debug.Log("No scene named " + name);
@@ -215,6 +220,24 @@ public static class Scenes
             var family = (FamilyPanel)Add(menu.myClanMenu.gameObject, typeof(FamilyPanel)); // the family's eggs beside my clan
             family.familyMember1.AddComponent<Animation>();
             family.familyMember2.AddComponent<Animation>();
+            var avatar = Find<MenuAvatar>(); // plays its clips in turn, each its times over
+            avatar.myAnimation = avatar.GetComponent<Animation>();
+            avatar.anims = new[] { "Idle", "Roar", "Walk" };
+            avatar.animTimes = new[] { 2, 1, 3 };
+            avatar.myAnimation["Idle"].clip.length = 1.5f;
+            avatar.myAnimation["Roar"].clip.length = 2;
+            var camera = Find<CameraMove>(); // moves and turns in over a second, then follows the menu player
+            camera.transform.position = new Vector3(0, 10, -20);
+            camera.targetPos = new Vector3(0, 2, -6);
+            camera.targetAngles = new Vector3(10, 0, 0);
+            var follow = camera.GetComponent<SmoothFollow>();
+            follow.target = Find<MenuPlayer>().transform;
+            follow.enabled = false;
+        }
+        if (name == "ModelViewer")
+        {
+            Find<GUIController>().ListaPrefInst = Enumerable.Range(1, 10).Select(i => Host.Prefab("Modello " + i, typeof(MeshRenderer))).ToArray();
+            Find<Camera>().transform.position = new Vector3(0, 1, -5);
         }
     }
 

@@ -440,6 +440,44 @@ public class StartTests : IDisposable
     }
 
     [Fact]
+    public void TheMenuCameraMovesInOverASecondThenFollowsThePlayerAndTheAvatarPlaysItsClipsInTurn()
+    {
+        SceneManager.LoadScene("MenuScene");
+        var camera = Scenes.Find<CameraMove>();
+        var follow = camera.GetComponent<SmoothFollow>();
+        Do("run 0.5");
+        Assert.False(camera.IsAnimDone);
+        Assert.False(follow.enabled);
+        Assert.InRange(camera.transform.position.z, -15, -11); // half way in
+        Do("run 0.6");
+        Assert.True(camera.IsAnimDone);
+        Assert.True(follow.enabled);
+        var player = Scenes.Find<MenuPlayer>().transform;
+        Assert.Equal(player.position - player.forward * follow.distance + Vector3.up * follow.height, camera.transform.position);
+
+        var avatar = Scenes.Find<MenuAvatar>().myAnimation;
+        Assert.Equal("Idle", avatar.playing);
+        Do("run 2.5"); // Idle twice over, 1.5 s each
+        Assert.Equal("Roar", avatar.playing);
+    }
+
+    [Fact]
+    public void TheModelViewerShowsOneModelAtATimeTurningAndTheMouseTurnsTheViewUnlessFIsHeld()
+    {
+        SceneManager.LoadScene("ModelViewer");
+        Do("run 0.1", "gui Modello 1", "gui Modello 10", "run 1");
+        var shown = Assert.Single(GameObject.FindGameObjectsWithTag("Finish"));
+        Assert.StartsWith("Modello 10", shown.name);
+        Assert.InRange(shown.transform.eulerAngles.y, 30, 40);
+        Do("drag 2 0");
+        Assert.Equal(30, Camera.main.transform.eulerAngles.y, 1);
+        Input.Press("f");
+        Do("drag 2 0");
+        Input.Release("f");
+        Assert.Equal(30, Camera.main.transform.eulerAngles.y, 1);
+    }
+
+    [Fact]
     public void TheDragonsPartsTakeTheBodyColourChosenInTheDemo()
     {
         SceneManager.LoadScene("DragonDemo");
