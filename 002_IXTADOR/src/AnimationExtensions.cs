@@ -30,8 +30,8 @@ public static class AnimationExtensions
 				_progressTime += deltaTime;
 				// Progress comes from real elapsed seconds. For example, 0.25 s into a 1 s clip
 				// gives a normalizedTime of 0.25. Looping clips restart from zero, while other
-				// clips stop and call onComplete one frame later. The time-scaled branch never
-				// calls onComplete.
+				// clips stop and call onComplete one frame later. The time-scaled branch calls it
+				// once the clip's length has passed in scaled time.
 				_currState.normalizedTime = _progressTime / _currState.length;
 				animation.Sample ();
 
@@ -54,6 +54,10 @@ public static class AnimationExtensions
 		else
 		{
 			animation.Play(clipName);
+			yield return new WaitForSeconds(animation[clipName].length);
+
+			if (onComplete != null)
+				onComplete ();
 		}
 	}
 }

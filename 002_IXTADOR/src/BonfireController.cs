@@ -54,6 +54,11 @@ public class BonfireController : MonoBehaviour {
 		for(int i=0;i<playerLogs.Length;i++){
 			playerLogs[i].LogTouched-=LogTouched;
 		}
+		foreach(Log[] familyLogs in new Log[][]{clan1Logs,clan2Logs,clan3Logs,clan4Logs}){
+			for(int i=0;i<familyLogs.Length;i++){
+				familyLogs[i].LogTouched-=LogTouched;
+			}
+		}
 	}
 	//Checks for a family and bonfire for that family based on the family
 	void CheckFamilyScenario(int familyNum,Log[] familyLogs,GameObject[] familyFences){

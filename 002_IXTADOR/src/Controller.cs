@@ -1529,7 +1529,7 @@ public static class Controller
 	{
 		float ret = -1;
 			string ver = UnityEngine.SystemInfo.operatingSystem.Replace ("iPhone OS ", string.Empty);
-			float.TryParse (ver.Substring (0, 1), out ret);
+			float.TryParse (ver.Split ('.')[0], out ret);
 
 		return ret;
 	}

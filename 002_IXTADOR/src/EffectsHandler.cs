@@ -113,6 +113,7 @@ public class EffectsHandler : MonoBehaviour
         }
 
         thunderboltEffect.SetActive(true);
+        CancelInvoke("HideThunderBoltEffect");
         Invoke("HideThunderBoltEffect", 4);
     }
 
@@ -124,6 +125,7 @@ public class EffectsHandler : MonoBehaviour
         }
 
         heartEffect.SetActive(true);
+        CancelInvoke("HideHeartEffect");
         Invoke("HideHeartEffect",4);
     }
 
@@ -135,6 +137,7 @@ public class EffectsHandler : MonoBehaviour
         }
 
         floorEffect.SetActive(true);
+        CancelInvoke("HideFloorEffect");
         Invoke("HideFloorEffect", 4);
     }
 }

@@ -334,6 +334,7 @@ public class Enemy : MonoBehaviour {
 			tempDistance = Vector3.Distance(myTransform.position, playerTransform.position);
 			if(!isColliderTriggerEnemy && tempDistance > 300) {
 				Die (false);
+				Remove();
 			}
 		}
 	}

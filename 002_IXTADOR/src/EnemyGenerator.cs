@@ -194,7 +194,6 @@ public class EnemyGenerator : MonoBehaviour
                     AddEnemy(dirs[i], areInitialOnes, dirs2[i], null);
                 }
             }
-            totalEnemies += enemyCount;
         }
     }
 
@@ -261,6 +260,7 @@ public class EnemyGenerator : MonoBehaviour
             enemy.transform.position = v;
             enemy.gameObject.SetActive(true);
             enemy.Init(mate);
+            totalEnemies++;
 
             if (mate != null)
             {
@@ -431,7 +431,7 @@ public class EnemyGenerator : MonoBehaviour
             if (enemyList.Contains(enemy))
             {
                 enemyList.Remove(enemy);
-                Destroy(enemy);
+                Destroy(enemy.gameObject);
             }
         }
     }

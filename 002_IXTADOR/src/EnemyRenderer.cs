@@ -11,10 +11,13 @@ public class EnemyRenderer : MonoBehaviour
     // Private
     void OnBecameInvisible()
     {
-        bool remove = parent.Remove();
-        if (!remove)
+        if (parent)
         {
-            parent.EnableComponents(false, true);
+            bool remove = parent.Remove();
+            if (!remove)
+            {
+                parent.EnableComponents(false, true);
+            }
         }
     }
 

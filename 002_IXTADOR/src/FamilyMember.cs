@@ -389,7 +389,7 @@ public class FamilyMember : MonoBehaviour
 			if (Physics.Raycast(ray, out hit, GetComponent<Collider>().bounds.extents.y * 2)) {
 				if (hit.transform.tag.Equals("Terrain") || hit.transform.tag.Equals("Water")) {
 					Quaternion rotation = Quaternion.FromToRotation(transform.up, hit.normal) * myTransform.rotation;
-					rotation.eulerAngles = new Vector3(rotation.eulerAngles.x, rotation.eulerAngles.y, myTransform.rotation.z);
+					rotation.eulerAngles = new Vector3(rotation.eulerAngles.x, rotation.eulerAngles.y, myTransform.eulerAngles.z);
 					myTransform.rotation = Quaternion.Lerp(myTransform.rotation, rotation, Time.deltaTime * 2);
 				}
 				else {

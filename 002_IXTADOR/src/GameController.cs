@@ -618,9 +618,9 @@ public class GameController : MonoBehaviour
     
     public void AdventuresPlayClicked ()
     {
-        if (!HasGameStarted)
+        if (!HasGameStarted || state == Constants.GameState.kGameStatePaused)
         {
-            state = Constants.GameState.kGameStateStarted;
+            PauseGame (false);
         }
         else
         {

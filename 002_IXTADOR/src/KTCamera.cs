@@ -86,6 +86,8 @@ public class KTCamera : MonoBehaviour
 		{
 			ChangeCameraAngles();
 		}
+
+		CheckForRagdollMovement();
 	}
 	
 	bool GetToRotate()

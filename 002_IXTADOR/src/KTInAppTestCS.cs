@@ -45,8 +45,9 @@ public class KTInAppTestCS : MonoBehaviour
 	
 	void OnDisable ()
 	{
-		// Each handler added in SetupInAppIds is removed here, so a disabled component receives no
-		// results.
+		// Each handler added in SetupInAppIds is removed here, and a setup still waiting is stopped,
+		// so a disabled component receives no results.
+		StopAllCoroutines();
 		KTInApp.SharedController().KTPurchaseSuccessful -= PurchaseSuccessful;
 		KTInApp.SharedController().KTPurchaseFailed -= PurchaseFailed;
 		KTInApp.SharedController().KTRestorePurchaseSuccessful -= RestoreSuccessful;

@@ -135,6 +135,7 @@ public class KTPlayer : MonoBehaviour
         }
         myCollider = GetComponent<Collider>();
         groundedModelYPos = model.transform.localPosition.y;
+        SetGroundedPos();
 
         Invoke("UpdateMaterial", 0.2f);
         Invoke("RegisterForVolumeEvents", 0.25f);
@@ -183,7 +184,7 @@ public class KTPlayer : MonoBehaviour
             if (volume == 0)
                 runningSource.volume = 0;
             else
-                runningSource.volume = 0.04f;
+                runningSource.volume = runningSource.clip == flyingClip ? 0.1f : 0.04f;
 
         }
 

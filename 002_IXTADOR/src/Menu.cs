@@ -58,6 +58,7 @@ public class Menu : MonoBehaviour
 		if(Controller.shouldSwitchToUpgrades)
 		{
 			Controller.shouldSwitchToUpgrades = false;
+			Move(mainMenuTransform, upgradesMenuTransform, new Vector2(0,YPosValue), Vector2.zero, true);
 		}
 		Invoke("CheckForStartingAd",1f);
 
@@ -115,10 +116,11 @@ public class Menu : MonoBehaviour
 	{
 		if(!IsPopupShowing())
 		{
-			if(!isMoving)
+			if(isMoving)
 			{
-				isMoving = true;
+				return;
 			}
+			isMoving = true;
 
 			if(isInstant)
 			{

@@ -303,7 +303,7 @@ namespace IXTADOR
 				if (hit.transform.tag.Equals("Terrain"))
 				{
 					Quaternion slopeRotation = Quaternion.FromToRotation(transform.up, hit.normal) * myTransform.rotation;
-					slopeRotation.eulerAngles = new Vector3(slopeRotation.eulerAngles.x, slopeRotation.eulerAngles.y, myTransform.rotation.z);
+					slopeRotation.eulerAngles = new Vector3(slopeRotation.eulerAngles.x, slopeRotation.eulerAngles.y, myTransform.eulerAngles.z);
 					myTransform.rotation = Quaternion.Lerp(myTransform.rotation, slopeRotation, Time.deltaTime * 2.0f);
 				}
 				else
