@@ -126,6 +126,13 @@ public class StartTests : IDisposable
         Assert.Equal(Constants.PlayerState.kPlayerDead, Scenes.Find<KTPlayer>().State);
         Assert.Equal(0, ui.healthSlider.GetComponent<UnityEngine.UI.Slider>().value);
         Assert.True(ui.gameOverItems.activeSelf);
+        var camera = Camera.main.transform;
+        var ragdoll = new GameObject("Ragdoll").transform;
+        Vector3 offset = camera.position - ragdoll.position;
+        camera.GetComponent<KTCamera>().SetupForRagdoll(ragdoll);
+        ragdoll.position = new Vector3(3, 0, 4);
+        Do("run 0.1");
+        Assert.Equal(ragdoll.position + offset, camera.position); // the camera follows the ragdoll
         Do("click RestartClicked", "run 1");
         Assert.False(ui);
         Assert.Equal(250, Scenes.Find<UIController>().healthSlider.GetComponent<UnityEngine.UI.Slider>().value);
@@ -171,6 +178,32 @@ public class StartTests : IDisposable
         Play();
         Do("click SharePressed");
         Assert.Contains("Share: ", log.ToString());
+    }
+
+    [Fact]
+    public void RatingOpensTheStorePageForTheDevicesSystemVersion()
+    {
+        Play();
+        SystemInfo.operatingSystem = "iPhone OS 10.3.1";
+        Do("platform IPhonePlayer", "click GoToRate");
+        Assert.StartsWith("itms-apps://itunes.apple.com/app/id", Application.openedURL); // 10, not 1: the store page of iOS 7 and later
+    }
+
+    [Fact]
+    public void InAdventuresPlayStartsTheCurrentAdventureOnceTheMenuHasPausedTheGame()
+    {
+        Controller.SetGameType(Constants.GameType.kGameTypeAdventures);
+        try
+        {
+            SceneManager.LoadScene("Splash");
+            Do("run 2");
+            int adventure = Controller.adventureNumber;
+            Do("click AdventuresPlayClicked");
+            Assert.Equal(adventure, Controller.adventureNumber);
+            Assert.True(GameController.SharedController().CanInteract);
+            Assert.Equal(1, Time.timeScale);
+        }
+        finally { Controller.SetGameType(Constants.GameType.kGameTypeNormal); }
     }
 
     [Fact]
@@ -222,10 +255,18 @@ public class StartTests : IDisposable
     public void TheChosenAvatarMaterialIsSavedAndWornAfterEditing()
     {
         Play();
-        Do("click EditPressed", "click MatButtonPressed 2", "click EditBackPressed");
+        Do("click EditPressed");
+        var edit = GameController.SharedController().editUI.GetComponent<EditPanel>();
+        bool done = false;
+        edit.StartCoroutine(edit.avatarAnimation.Play(edit.avatarAnimName, true, () => done = true));
+        Do("run 0.5");
+        Assert.False(done);
+        Do("run 1");
+        Assert.True(done); // the one second clip has played in scaled time
+
+        Do("click MatButtonPressed 2", "click EditBackPressed");
         Assert.Equal(2, Controller.GetAvatarMatIndex());
-        var wings = GameController.SharedController().editUI.GetComponent<EditPanel>().mats[2].wingsMat;
-        Assert.Same(wings, Scenes.Find<KTPlayer>().myRenderer.mainRenderer.materials[1]);
+        Assert.Same(edit.mats[2].wingsMat, Scenes.Find<KTPlayer>().myRenderer.mainRenderer.materials[1]);
     }
 
     [Fact]
@@ -418,6 +459,24 @@ public class StartTests : IDisposable
         Put(enemy, 0, 999);
         Do("run 0.1");
         Assert.False(enemy.gameObject.activeSelf); // dead and removed
+    }
+
+    [Fact]
+    public void EnemiesFarFromThePlayerAreRemovedAndTheGeneratorPlacesAsManyAgain()
+    {
+        Play();
+        var generator = Scenes.Find<EnemyGenerator>();
+        var enemies = generator.enemyPool.GetComponentsInChildren<Enemy>(true);
+        var placed = enemies.Where(e => e.State != Constants.EnemyState.kEnemyFree).ToArray();
+        Assert.Equal(3, placed.Length); // all the stags there are
+        for (int i = 0; i < 2; i++) { generator.Invoke("PlaceRegularEnemies", 0); Do("run 0.1"); } // placements that find no free enemy to add
+        foreach (var enemy in placed) Put(enemy, 0, -600);
+        Do("run 5");
+        Assert.All(placed, e => Assert.Equal(Constants.EnemyState.kEnemyFree, e.State));
+        Assert.All(placed, e => Assert.False(e.gameObject.activeSelf));
+        generator.Invoke("PlaceRegularEnemies", 0);
+        Do("run 0.1");
+        Assert.Equal(3, enemies.Count(e => e.State != Constants.EnemyState.kEnemyFree));
     }
 
     [Fact]
