@@ -92,7 +92,7 @@ public static class Program
         Console.WriteLine($"scene {SceneManager.GetActiveScene().name}, level {Controller.GetLevel()}, currency {Controller.GetCurrency()}, " +
             $"strength {Controller.GetStrength()}, attack {Controller.GetAttack()}, magic {Controller.GetMagicPoints()}, " +
             $"music {Controller.GetMusicValue()}, sfx {Controller.GetSFXValue()}, quality {Controller.GetQuality()}");
-        Console.WriteLine($"kills {Controller.GetTotalKills()}, invincibilities {Controller.GetInvincibilites()}, healings {Controller.GetHealings()}, " +
+        Console.WriteLine($"kills {Controller.GetTotalKills()}, invincibilities {Controller.GetInvincibilities()}, healings {Controller.GetHealings()}, " +
             $"fireballs {Controller.GetFireballs()}, lightnings {Controller.GetLightenings()}, avatar {Controller.GetAvatarMatIndex()}, " +
             $"family {string.Join("", Enumerable.Range(1, 4).Select(i => Controller.IsFamilyMemberUnlocked(i) ? i.ToString() : "-"))}, " +
             $"helping {string.Join("", Scenes.Find<KTPlayer>()?.familyMembers.Select(m => m.IsHelping ? m.familyNumber.ToString() : "-") ?? new[] { "----" })}, " +

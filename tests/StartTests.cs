@@ -104,10 +104,10 @@ public class StartTests : IDisposable
         Play();
         Controller.UpdateCurrency(Controller.invincibilityPrice);
         Do("click InvincibilityMenuPressed");
-        Assert.Equal(1, Controller.GetInvincibilites());
+        Assert.Equal(1, Controller.GetInvincibilities());
         Assert.Equal(0, Controller.GetCurrency());
         Do("click InvincibilityPressed");
-        Assert.Equal(0, Controller.GetInvincibilites());
+        Assert.Equal(0, Controller.GetInvincibilities());
         Assert.True(Scenes.Find<KTPlayer>().IsInvincible);
 
         var enemies = Scenes.Find<EnemyGenerator>().enemyPool.GetComponentsInChildren<Enemy>();

@@ -208,11 +208,11 @@ public static class AdManager {
 	public static bool IsRewardedVideoAvailable()
 	{
 		if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android) {
-			bool fbooo=HZIncentivizedAd.IsAvailable ();
-			if(!fbooo){
+			bool isAvailable=HZIncentivizedAd.IsAvailable ();
+			if(!isAvailable){
 				CacheRewardedVideo();
 			} 
-			return fbooo;
+			return isAvailable;
 		}
 		return true;
 	}

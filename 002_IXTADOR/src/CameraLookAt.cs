@@ -22,6 +22,6 @@ public class CameraLookAt : MonoBehaviour
 	
 	public void RevertToNormalCamera()
 	{
-		gameObject.GetComponent<KTCamera>().enabled = true;;
+		gameObject.GetComponent<KTCamera>().enabled = true;
 	}
 }

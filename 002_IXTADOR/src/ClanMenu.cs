@@ -33,8 +33,7 @@ public class ClanMenu : MonoBehaviour {
 	{
 		for (int i = 0; i < clanMembers.Length; ++i)
 		{
-			string animName = idleAnimName;
-			clanMembers[i].GetComponent<Animation>().CrossFade(animName);
+			clanMembers[i].GetComponent<Animation>().CrossFade(idleAnimName);
 		}
 	}
 }

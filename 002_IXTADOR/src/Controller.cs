@@ -439,17 +439,17 @@ public static class Controller
 	/*
 	 * Usage: Gives the current player invincibility power status
 	 */ 
-	public static int GetInvincibilites()
+	public static int GetInvincibilities()
 	{
 		return KTPlayerPrefs.GetInt (invincibilityKey);
 	}
 
 	/*
-	 * Usage: Updates the number of invincibilty powers available with the player 
+	 * Usage: Updates the number of invincibility powers available with the player 
 	 */ 
-	public static void UpdateInvincibilites(int val)
+	public static void UpdateInvincibilities(int val)
 	{
-		KTPlayerPrefs.SetInt (invincibilityKey, val + GetInvincibilites ());
+		KTPlayerPrefs.SetInt (invincibilityKey, val + GetInvincibilities ());
 	}
 
 	/*
@@ -947,7 +947,7 @@ public static class Controller
 	public static void UpdateAttack()
 	{
 		KTPlayerPrefs.SetInt(attackKey, attackIncreaseValue+ GetAttack());
-		UpdateAttackpgradePrice ();
+		UpdateAttackUpgradePrice ();
 	}
 
 	/*
@@ -1344,7 +1344,7 @@ public static class Controller
 	/*
 	 * Doubles the attack upgrade price amount
 	 */ 
-	private static void UpdateAttackpgradePrice()
+	private static void UpdateAttackUpgradePrice()
 	{
 		DoubleAmount (attackUpgradePrice, GetAttackUpgradePrice());
 	}
@@ -1462,7 +1462,7 @@ public static class Controller
 				UpdateSpeedUpgradePrice ();
 				UpdateStrengthUpgradePrice ();
 				UpdateMagicUpgradePrice ();
-				UpdateAttackpgradePrice ();
+				UpdateAttackUpgradePrice ();
 
 				SetMusicValue (1);
 				SetSFXValue (1);

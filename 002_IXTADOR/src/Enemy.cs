@@ -61,7 +61,7 @@ public class Enemy : MonoBehaviour {
 	public bool enableRagdoll = false;
 	public float ragdollEnableDelayMultiplier = 1f;
 	
-	// Step 1: Declare the clip
+	// Clip played when an attack begins
     public AudioClip attackBeginClip;
 	
 	private bool hasPlayedBeginSound = false;
@@ -196,22 +196,22 @@ public class Enemy : MonoBehaviour {
 		}		
 	}   
 		
-	// Step 2: Method for playing clips
+	// Plays a clip on a temporary audio source
     void PlayTempSource (AudioClip clip) {
-        AudioSource a = GetAudioSource(clip, Controller.GetSFXValue());
-        a.Play ();
-        Destroy (a, a.clip.length);
+        AudioSource source = GetAudioSource(clip, Controller.GetSFXValue());
+        source.Play ();
+        Destroy (source, source.clip.length);
     }
     
-    // Step 3 : Method for instantiate AudioSource Dynamically
+    // Adds a configured audio source to this object
     AudioSource GetAudioSource (AudioClip clip, float volume = 0.75f) {
-        AudioSource A = gameObject.AddComponent<AudioSource>();
-        A.clip = clip;
-        A.playOnAwake = false;
-		A.rolloffMode = AudioRolloffMode.Linear;
-        A.loop = false;
-        A.volume = volume;
-        return A;
+        AudioSource source = gameObject.AddComponent<AudioSource>();
+        source.clip = clip;
+        source.playOnAwake = false;
+		source.rolloffMode = AudioRolloffMode.Linear;
+        source.loop = false;
+        source.volume = volume;
+        return source;
     }	
 	
 	private void CheckForAttack() {
@@ -400,7 +400,7 @@ public class Enemy : MonoBehaviour {
 				if(!shouldStop) {					
 					myTransform.forward = Vector3.Slerp(myTransform.forward, targetDir, Time.fixedDeltaTime * 2);	
 					if(canRun) {
-						Vector3 v = myTransform.forward * (float) speed * Time.deltaTime;
+						Vector3 v = myTransform.forward * speed * Time.deltaTime;
 						v.y = myRigidbody.velocity.y;
 						myRigidbody.velocity = v;						
 					}
@@ -447,9 +447,9 @@ public class Enemy : MonoBehaviour {
 		
 		if(Physics.Raycast(ray, out hit, GetComponent<Collider>().bounds.extents.y*radiusMultiplier)) {
 			if (hit.transform.tag.Equals ("Terrain") || hit.transform.tag.Equals ("Water")) {
-				Quaternion a = Quaternion.FromToRotation(transform.up, hit.normal) * myTransform.rotation;
-				a.eulerAngles = new Vector3(a.eulerAngles.x, a.eulerAngles.y, a.eulerAngles.z);
-				myTransform.rotation = Quaternion.Lerp(myTransform.rotation, a, Time.deltaTime * 10);			
+				Quaternion rotation = Quaternion.FromToRotation(transform.up, hit.normal) * myTransform.rotation;
+				rotation.eulerAngles = new Vector3(rotation.eulerAngles.x, rotation.eulerAngles.y, rotation.eulerAngles.z);
+				myTransform.rotation = Quaternion.Lerp(myTransform.rotation, rotation, Time.deltaTime * 10);			
 			} else {
 				myTransform.localEulerAngles = new Vector3(0f, myTransform.localEulerAngles.y,0f);
 			}
@@ -764,11 +764,10 @@ public class Enemy : MonoBehaviour {
                             Remove();
                         } else
                         {
-                            Vector3 tempV = hit.point;
-                            myTransform.position = tempV;
-                            Quaternion a = Quaternion.FromToRotation(transform.up, hit.normal) * myTransform.rotation;
-                            a.eulerAngles = new Vector3(a.eulerAngles.x, a.eulerAngles.y, a.eulerAngles.z);
-                            myTransform.rotation = Quaternion.Lerp(myTransform.rotation, a, Time.deltaTime * 10);
+                            myTransform.position = hit.point;
+                            Quaternion rotation = Quaternion.FromToRotation(transform.up, hit.normal) * myTransform.rotation;
+                            rotation.eulerAngles = new Vector3(rotation.eulerAngles.x, rotation.eulerAngles.y, rotation.eulerAngles.z);
+                            myTransform.rotation = Quaternion.Lerp(myTransform.rotation, rotation, Time.deltaTime * 10);
                             moveSetup = true;
                         }
 					}
@@ -843,7 +842,7 @@ public class Enemy : MonoBehaviour {
 			
 			energyBar.SetValueCurrent(health);
 
-			float healthPercent = ((float)health/(float)maxHealth) * 100;			
+			float healthPercent = ((float)health/maxHealth) * 100;			
 			int percInt = (int)healthPercent;
 
 			if(health <= 0) {

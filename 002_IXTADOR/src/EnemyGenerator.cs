@@ -40,7 +40,7 @@ public class EnemyGenerator : MonoBehaviour
         {
             for (int i = 0; i < maxCount; i++)
             {
-                Enemy enemy_ = Object.Instantiate(enemies[index]) as Enemy;
+                Enemy enemy_ = Object.Instantiate(enemies[index]);
                 enemy_.Reset();
                 enemy_.EnableComponents(false, false);
                 enemy_.gameObject.SetActive(false);
@@ -369,7 +369,7 @@ public class EnemyGenerator : MonoBehaviour
     
     private void AddSpecialEnemy(Enemy prefab, Vector3 pos)
     {
-        Enemy enemy_ = Object.Instantiate(prefab) as Enemy;
+        Enemy enemy_ = Object.Instantiate(prefab);
 
         enemy_.Reset();
 

@@ -57,10 +57,10 @@ public class GUIController : MonoBehaviour {
 			}
 			
 			// Prefab da istanziare scelto dalla lista in inspector
-			GameObject instancePrefab = Instantiate (ListaPrefInst [0] as GameObject, new Vector3 (0, 0, 0), Quaternion.identity) as GameObject;
+			GameObject instancePrefab = Instantiate (ListaPrefInst [0], new Vector3 (0, 0, 0), Quaternion.identity);
 			
 			// Renderlo FINISH
-			instancePrefab.gameObject.tag = "Finish";
+			instancePrefab.tag = "Finish";
 			
 			// Animazione
 			instancePrefab.AddComponent<Rotate>();
@@ -80,10 +80,10 @@ public class GUIController : MonoBehaviour {
 			}
 			
 			// Prefab da istanziare scelto dalla lista in inspector
-			GameObject instancePrefab = Instantiate (ListaPrefInst [1] as GameObject, new Vector3 (0, 0, 0), Quaternion.identity) as GameObject;
+			GameObject instancePrefab = Instantiate (ListaPrefInst [1], new Vector3 (0, 0, 0), Quaternion.identity);
 			 			
 			// Renderlo FINISH
-			instancePrefab.gameObject.tag = "Finish";
+			instancePrefab.tag = "Finish";
 			
 			// Animazione
 			instancePrefab.AddComponent<Rotate>();
@@ -103,10 +103,10 @@ public class GUIController : MonoBehaviour {
 			}
 			
 			// Prefab da istanziare scelto dalla lista in inspector
-			GameObject instancePrefab = Instantiate (ListaPrefInst [2] as GameObject, new Vector3 (0, 0, 0), Quaternion.identity) as GameObject;
+			GameObject instancePrefab = Instantiate (ListaPrefInst [2], new Vector3 (0, 0, 0), Quaternion.identity);
 			 		
 			// Renderlo FINISH
-			instancePrefab.gameObject.tag = "Finish";
+			instancePrefab.tag = "Finish";
 			
 			// Animazione
 			instancePrefab.AddComponent<Rotate>();
@@ -126,10 +126,10 @@ public class GUIController : MonoBehaviour {
 			}
 			
 			// Prefab da istanziare scelto dalla lista in inspector
-			GameObject instancePrefab = Instantiate (ListaPrefInst [3] as GameObject, new Vector3 (0, 0, 0), Quaternion.identity) as GameObject;
+			GameObject instancePrefab = Instantiate (ListaPrefInst [3], new Vector3 (0, 0, 0), Quaternion.identity);
 			 		
 			// Renderlo FINISH
-			instancePrefab.gameObject.tag = "Finish";
+			instancePrefab.tag = "Finish";
 			
 			// Animazione
 			instancePrefab.AddComponent<Rotate>();
@@ -149,10 +149,10 @@ public class GUIController : MonoBehaviour {
 			}
 			
 			// Prefab da istanziare scelto dalla lista in inspector
-			GameObject instancePrefab = Instantiate (ListaPrefInst [4] as GameObject, new Vector3 (0, 0, 0), Quaternion.identity) as GameObject;
+			GameObject instancePrefab = Instantiate (ListaPrefInst [4], new Vector3 (0, 0, 0), Quaternion.identity);
 			 		
 			// Renderlo FINISH
-			instancePrefab.gameObject.tag = "Finish";
+			instancePrefab.tag = "Finish";
 			
 			// Animazione
 			instancePrefab.AddComponent<Rotate>();
@@ -172,10 +172,10 @@ public class GUIController : MonoBehaviour {
 			}
 			
 			// Prefab da istanziare scelto dalla lista in inspector
-			GameObject instancePrefab = Instantiate (ListaPrefInst [5] as GameObject, new Vector3 (0, 0, 0), Quaternion.identity) as GameObject;
+			GameObject instancePrefab = Instantiate (ListaPrefInst [5], new Vector3 (0, 0, 0), Quaternion.identity);
 			 		
 			// Renderlo FINISH
-			instancePrefab.gameObject.tag = "Finish";
+			instancePrefab.tag = "Finish";
 			
 			// Animazione
 			instancePrefab.AddComponent<Rotate>();
@@ -195,10 +195,10 @@ public class GUIController : MonoBehaviour {
 			}
 			
 			// Prefab da istanziare scelto dalla lista in inspector
-			GameObject instancePrefab = Instantiate (ListaPrefInst [6] as GameObject, new Vector3 (0, 0, 0), Quaternion.identity) as GameObject;
+			GameObject instancePrefab = Instantiate (ListaPrefInst [6], new Vector3 (0, 0, 0), Quaternion.identity);
 			 		
 			// Renderlo FINISH
-			instancePrefab.gameObject.tag = "Finish";
+			instancePrefab.tag = "Finish";
 			
 			// Animazione
 			instancePrefab.AddComponent<Rotate>();
@@ -218,10 +218,10 @@ public class GUIController : MonoBehaviour {
 			}
 			
 			// Prefab da istanziare scelto dalla lista in inspector
-			GameObject instancePrefab = Instantiate (ListaPrefInst [7] as GameObject, new Vector3 (0, 0, 0), Quaternion.identity) as GameObject;
+			GameObject instancePrefab = Instantiate (ListaPrefInst [7], new Vector3 (0, 0, 0), Quaternion.identity);
 			 
 			// Renderlo FINISH
-			instancePrefab.gameObject.tag = "Finish";
+			instancePrefab.tag = "Finish";
 			
 			// Animazione
 			instancePrefab.AddComponent<Rotate>();
@@ -241,10 +241,10 @@ public class GUIController : MonoBehaviour {
 			}
 			
 			// Prefab da istanziare scelto dalla lista in inspector
-			GameObject instancePrefab = Instantiate (ListaPrefInst [8] as GameObject, new Vector3 (0, 0, 0), Quaternion.identity) as GameObject;
+			GameObject instancePrefab = Instantiate (ListaPrefInst [8], new Vector3 (0, 0, 0), Quaternion.identity);
 			 
 			// Renderlo FINISH
-			instancePrefab.gameObject.tag = "Finish";
+			instancePrefab.tag = "Finish";
 			
 			// Animazione
 			instancePrefab.AddComponent<Rotate>();
@@ -265,10 +265,10 @@ public class GUIController : MonoBehaviour {
 			}
 			
 			// Prefab da istanziare scelto dalla lista in inspector
-			GameObject instancePrefab = Instantiate (ListaPrefInst [9] as GameObject, new Vector3 (0, 0, 0), Quaternion.identity) as GameObject;
+			GameObject instancePrefab = Instantiate (ListaPrefInst [9], new Vector3 (0, 0, 0), Quaternion.identity);
 			 
 			// Renderlo FINISH
-			instancePrefab.gameObject.tag = "Finish";
+			instancePrefab.tag = "Finish";
 			
 			// Animazione
 			instancePrefab.AddComponent<Rotate>();

@@ -549,13 +549,13 @@ public class KTPlayer : MonoBehaviour
     {
         if(state != Constants.PlayerState.kPlayerDead)
         {
-            Collider[] hitColiders = Physics.OverlapSphere(GetComponent<Collider>().bounds.center, sphereRadius, enemyLayer.value);
+            Collider[] hitColliders = Physics.OverlapSphere(GetComponent<Collider>().bounds.center, sphereRadius, enemyLayer.value);
 
-            for(int i = 0; i < hitColiders.Length; i++)
+            for(int i = 0; i < hitColliders.Length; i++)
             {
-                if(hitColiders[i].gameObject.GetComponent<Enemy>())
+                if(hitColliders[i].gameObject.GetComponent<Enemy>())
                 {
-                    Enemy enemy = hitColiders[i].gameObject.GetComponent<Enemy>();
+                    Enemy enemy = hitColliders[i].gameObject.GetComponent<Enemy>();
                     if(enemy.extra != Constants.ExtraType.kExtraMate)
                     {
                         if(enemy.CanProvoke())
@@ -665,7 +665,7 @@ public class KTPlayer : MonoBehaviour
 
     void ReleaseBall()
     {
-        Fireball fireball = Instantiate(fireballPrefab) as Fireball;
+        Fireball fireball = Instantiate(fireballPrefab);
         fireball.transform.parent = throwHandTransform;
         fireball.transform.localPosition = new Vector3(0, 0, 0);
         fireball.Throw(myTransform, damageValue);
@@ -673,7 +673,7 @@ public class KTPlayer : MonoBehaviour
 
     void ReleaseBlueBall()
     {
-        Fireball fireball = Instantiate(blueFireballPrefab) as Fireball;
+        Fireball fireball = Instantiate(blueFireballPrefab);
         fireball.transform.parent = throwHandTransform;
         fireball.transform.localPosition = new Vector3(0, 0, 0);
         fireball.Throw(myTransform, damageValue);
@@ -681,7 +681,7 @@ public class KTPlayer : MonoBehaviour
 
     void ReleaseGreenBall()
     {
-        Fireball fireball = Instantiate(greenFireballPrefab) as Fireball;
+        Fireball fireball = Instantiate(greenFireballPrefab);
         fireball.transform.parent = throwHandTransform;
         fireball.transform.localPosition = new Vector3(0, 0, 0);
         fireball.Throw(myTransform, damageValue);

@@ -36,9 +36,9 @@ public static class KTPlayerPrefs
 	
 	private static int GetActualValue(string key)
 	{
-		string encyptedKey = GetKey(key);
+		string encryptedKey = GetKey(key);
 		
-		string val = PlayerPrefs.GetString(encyptedKey);
+		string val = PlayerPrefs.GetString(encryptedKey);
 		if(val != null)
 		{
 			string[] split = val.Split(new char[]{'$'});
@@ -64,11 +64,7 @@ public static class KTPlayerPrefs
 	
 	private static string GetKey(string key)
 	{
-		string keyData = string.Empty;
-		
-		keyData = string.Empty +StableHash(key)+key;
-		
-		return keyData;
+		return string.Empty +StableHash(key)+key;
 	}
 	
 	// string.GetHashCode changes from run to run on .NET, so saved keys take a hash that stays the same
@@ -81,11 +77,7 @@ public static class KTPlayerPrefs
 	
 	private static string GetValue(int val)
 	{
-		string valueData = string.Empty;
-		
-		valueData = string.Empty +val.GetHashCode()+"$"+val;
-		
-		return valueData;
+		return string.Empty +val.GetHashCode()+"$"+val;
 	}
 	
 }

@@ -36,7 +36,7 @@ public class PhysicalIdleMovement : MonoBehaviour
 	{
 		if(canMove)
 		{
-			Vector3 myVelocity = myTransform.forward * (float)speed * Time.deltaTime;
+			Vector3 myVelocity = myTransform.forward * speed * Time.deltaTime;
 			myVelocity.y = myRigidbody.velocity.y;
 			if(myVelocity.y > -2)
 			{

@@ -27,7 +27,7 @@ public class SpecialEffectEnemy : MonoBehaviour {
 	{
 		if (targetTransform != null)
 		{
-			Quaternion dir = Quaternion.LookRotation(targetTransform.transform.position - myTransform.position);
+			Quaternion dir = Quaternion.LookRotation(targetTransform.position - myTransform.position);
 			dir.eulerAngles = new Vector3(myTransform.eulerAngles.x, dir.eulerAngles.y, myTransform.eulerAngles.z);
 			myTransform.rotation = Quaternion.Slerp(myTransform.rotation, dir, Time.deltaTime * 25.0f);
 		}
@@ -63,7 +63,7 @@ public class SpecialEffectEnemy : MonoBehaviour {
 	// Releases the special effect towards the player
 	void ReleaseEffect()
 	{
-		GameObject effect = (GameObject)GameObject.Instantiate(specialEffect);
+		GameObject effect = GameObject.Instantiate(specialEffect);
 		effect.transform.localScale = Vector3.one;
 		effect.transform.position = specialEffectOriginator.position;
 		effect.transform.LookAt(targetTransform);

@@ -460,7 +460,7 @@ public class UIController : MonoBehaviour
 		inApp2PointsText.text = Controller.inApp2Points + " AP";
 
 		// Player Items
-		int inv =  Controller.GetInvincibilites ();
+		int inv =  Controller.GetInvincibilities ();
 		int heal = Controller.GetHealings ();
 		int fire = Controller.GetFireballs ();
 		int lite = Controller.GetLightenings ();
@@ -604,7 +604,7 @@ public class UIController : MonoBehaviour
 	public void UpdateGameUI ()
 	{
 		gameMenuMagicSlider.value = Controller.GetMagicPoints ();
-		int inv =  Controller.GetInvincibilites ();
+		int inv =  Controller.GetInvincibilities ();
 		int heal = Controller.GetHealings ();
 		int fire = Controller.GetFireballs ();
 		int lite = Controller.GetLightenings ();
@@ -757,7 +757,7 @@ public class UIController : MonoBehaviour
 	{
 		if (CanPurchase (Controller.invincibilityPrice))
 		{
-			Controller.UpdateInvincibilites (1);
+			Controller.UpdateInvincibilities (1);
 			UpdateMenuUI ();
 			PlayUpgradeSound ();
 		}
@@ -870,7 +870,7 @@ public class UIController : MonoBehaviour
 	// Player Items
 	public void InvincibilityPressed ()
 	{
-		Controller.UpdateInvincibilites (-1);
+		Controller.UpdateInvincibilities (-1);
 		UpdateGameUI ();
 		GameController.SharedController ().player.ApplyInvincibility ();
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class VolumeAdjuster : UnityEngine.MonoBehaviour
+public class VolumeAdjuster : MonoBehaviour
 {
     private void Start()
     {
