@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 
 /*
- * Controlller script holds the state data of the application. All PlayerPrefs are defined in this 
+ * Controller script holds the state data of the application. All PlayerPrefs are defined in this 
  * script.
  */ 
 public static class Controller  
@@ -769,7 +769,7 @@ public static class Controller
 	}
 
 	/*
-	 * Usage : returns the currrent "time of day"
+	 * Usage : returns the current "time of day"
 	 */ 
 	public static int GetDayTimeValue()
 	{
@@ -915,7 +915,7 @@ public static class Controller
 	}
 
 	/*
-	 * Usage: Updates stength and strength upgrade price
+	 * Usage: Updates strength and strength upgrade price
 	 */ 
 	public static void UpdateStrength()
 	{
@@ -1227,7 +1227,7 @@ public static class Controller
 	}
 
 	/*
-	 * Usage: Retusn the kills for a specific enemy type
+	 * Usage: Returns the kills for a specific enemy type
 	 */ 
 	public static int GetKills(int type)
 	{

@@ -488,7 +488,7 @@ public class Enemy : MonoBehaviour {
 			}
 		}							
 
-		// Check if there's dieing animation;
+		// Check if there's a dying animation;
 		if(model.GetComponent<Animation>()[deathAnimName] != null) {
 			CancelInvoke("ContinueIdleAnimation");
 			model.GetComponent<Animation>().CrossFade(deathAnimName);

@@ -107,10 +107,10 @@ public class KTPlayer : MonoBehaviour
         state = Constants.PlayerState.kPlayerIdle;
         animations = new List<string>();
         GetAllAnimations();
-        model.GetComponent<Animation>()[animations[2]].speed = runAnimSpeed;
-        model.GetComponent<Animation>()[animations[1]].speed = walkAnimSpeed;
-        model.GetComponent<Animation>()[animations[3]].speed = attackAnimSpeed;
-        model.GetComponent<Animation>()[animations[4]].speed = attackAnimSpeed;
+        model.GetComponent<Animation>()[animations[(int)Constants.PlayerAnimKeys.kPlayerRunning]].speed = runAnimSpeed;
+        model.GetComponent<Animation>()[animations[(int)Constants.PlayerAnimKeys.kPlayerWalking]].speed = walkAnimSpeed;
+        model.GetComponent<Animation>()[animations[(int)Constants.PlayerAnimKeys.kPlayerAttacking]].speed = attackAnimSpeed;
+        model.GetComponent<Animation>()[animations[(int)Constants.PlayerAnimKeys.kPlayerAttacking2]].speed = attackAnimSpeed;
         movingVec = Vector2.zero;
         isCameraRotationComplete = false;
         SetupAudioSources();

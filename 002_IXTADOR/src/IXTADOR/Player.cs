@@ -1,5 +1,6 @@
 using Mad2D;
 using PlayerState = Constants.PlayerState;
+using PlayerAnimKeys = Constants.PlayerAnimKeys;
 using UnityEngine;
 using System;
 using System.Collections;
@@ -45,8 +46,8 @@ namespace IXTADOR
 			state = PlayerState.kPlayerIdle;
 			animations = new List<string>();
 			GetAllAnimations();
-			model.GetComponent<Animation>()[animations[2]].speed = runAnimSpeed; // Running speed
-			model.GetComponent<Animation>()[animations[1]].speed = walkAnimSpeed; // Walking speed
+			model.GetComponent<Animation>()[animations[(int)PlayerAnimKeys.kPlayerRunning]].speed = runAnimSpeed; // Running speed
+			model.GetComponent<Animation>()[animations[(int)PlayerAnimKeys.kPlayerWalking]].speed = walkAnimSpeed; // Walking speed
 			movingVec = Vector2.zero;
 			isCameraRotationComplete = false;
 
@@ -110,7 +111,7 @@ namespace IXTADOR
 					isOnWater = true;
 					if (state == PlayerState.kPlayerWalking || state == PlayerState.kPlayerRunning)
 					{
-						PlayAnimation(7);
+						PlayAnimation((int)PlayerAnimKeys.kPlayerSwimming);
 					}
 				}
 			}
@@ -124,12 +125,12 @@ namespace IXTADOR
 				isOnWater = false;
 				if (state == PlayerState.kPlayerWalking)
 				{
-					PlayAnimation(1);
+					PlayAnimation((int)PlayerAnimKeys.kPlayerWalking);
 
 				}
 				else if (state == PlayerState.kPlayerRunning)
 				{
-					PlayAnimation(2);
+					PlayAnimation((int)PlayerAnimKeys.kPlayerRunning);
 				}
 			}
 		}
@@ -172,11 +173,11 @@ namespace IXTADOR
 			PlayRunningSound();
 			if (isOnWater)
 			{
-				SetStateAndAnim(PlayerState.kPlayerWalking, 7);
+				SetStateAndAnim(PlayerState.kPlayerWalking, (int)PlayerAnimKeys.kPlayerSwimming);
 			}
 			else
 			{
-				SetStateAndAnim(PlayerState.kPlayerWalking, 1);
+				SetStateAndAnim(PlayerState.kPlayerWalking, (int)PlayerAnimKeys.kPlayerWalking);
 			}
 		}
 
@@ -186,11 +187,11 @@ namespace IXTADOR
 			PlayRunningSound();
 			if (isOnWater)
 			{
-				SetStateAndAnim(PlayerState.kPlayerRunning, 7);
+				SetStateAndAnim(PlayerState.kPlayerRunning, (int)PlayerAnimKeys.kPlayerSwimming);
 			}
 			else
 			{
-				SetStateAndAnim(PlayerState.kPlayerRunning, 2);
+				SetStateAndAnim(PlayerState.kPlayerRunning, (int)PlayerAnimKeys.kPlayerRunning);
 			}
 		}
 
@@ -403,7 +404,7 @@ namespace IXTADOR
 		// Makes player become idle
 		public void BecomeIdle(bool isForcing = false)
 		{
-			SetStateAndAnim(PlayerState.kPlayerIdle, 0, isForcing);
+			SetStateAndAnim(PlayerState.kPlayerIdle, (int)PlayerAnimKeys.kPlayerIdle, isForcing);
 			StopRunningSound();
 		}
 
@@ -414,10 +415,10 @@ namespace IXTADOR
 			int attackType = Controller.GetPlayerAttackType();
 			Controller.SetPlayerAttackType();
 
-			int animIndex = 4;
+			int animIndex = (int)PlayerAnimKeys.kPlayerAttacking2;
 			if (attackType == 1)
 			{
-				animIndex = 3;
+				animIndex = (int)PlayerAnimKeys.kPlayerAttacking;
 			}
 
 			float animTime = SetStateAndAnim(PlayerState.kPlayerAttacking, animIndex);
@@ -454,7 +455,7 @@ namespace IXTADOR
 		// Makes player die
 		public void Die()
 		{
-			SetStateAndAnim(PlayerState.kPlayerDead, 6, true);
+			SetStateAndAnim(PlayerState.kPlayerDead, (int)PlayerAnimKeys.kPlayerDyingNew, true);
 			GetComponent<Rigidbody>().velocity = Vector3.zero;
 			StopRunningSound();
 
@@ -487,7 +488,7 @@ namespace IXTADOR
 		{
 			if (state == PlayerState.kPlayerIdle)
 			{
-				float animLength = SetStateAndAnim(PlayerState.kPlayerTakingDamage, 5, true);
+				float animLength = SetStateAndAnim(PlayerState.kPlayerTakingDamage, (int)PlayerAnimKeys.kPlayerDamageTaken, true);
 				StopRunningSound();
 				StopCoroutine("GoToIdleForced");
 				StartCoroutine("GoToIdleForced", animLength + 0.05f);
