@@ -20,10 +20,10 @@ public static class Controller
 	static string currencyKey = "Mlksdlasksalklk";
 	static string totalCurrencyKey = "Tkasldasjdasj";
 
-	static string strengthUpgradePrice = "Spdasl;dsalksadkl";
-	static string speedUpgradePrice = "St;dsalksadkl";
-	static string magicUpgradePrice = "Sm;dsalksadkl";
-	static string attackUpgradePrice = "AGDLalsk-popo";
+	static string strengthUpgradePriceKey = "Spdasl;dsalksadkl";
+	static string speedUpgradePriceKey = "St;dsalksadkl";
+	static string magicUpgradePriceKey = "Sm;dsalksadkl";
+	static string attackUpgradePriceKey = "AGDLalsk-popo";
 
 	static string rainKey = "Rkawldsak";
 
@@ -858,7 +858,7 @@ public static class Controller
 	 */ 
 	public static int GetStrengthUpgradePrice()
 	{
-		return GetValue (strengthUpgradePrice);
+		return GetValue (strengthUpgradePriceKey);
 	}
 
 	/*
@@ -866,7 +866,7 @@ public static class Controller
 	 */ 
 	public static int GetSpeedUpgradePrice()
 	{
-		return GetValue (speedUpgradePrice);
+		return GetValue (speedUpgradePriceKey);
 	}
 
 	/*
@@ -874,7 +874,7 @@ public static class Controller
 	 */ 
 	public static int GetAttackUpgradePrice()
 	{
-		return GetValue (attackUpgradePrice);
+		return GetValue (attackUpgradePriceKey);
 	}
 
 	/*
@@ -882,11 +882,11 @@ public static class Controller
 	 */ 
 	public static int GetMagicUpgradePrice()
 	{
-		return GetValue (magicUpgradePrice);
+		return GetValue (magicUpgradePriceKey);
 	}
 
 	/*
-	 * Usage: Gep strength assessment
+	 * Usage: Gets strength points assessment
 	 */ 
 	public static int GetStrengthPoints()
 	{
@@ -942,7 +942,7 @@ public static class Controller
 	}
 
 	/*
-	 * Usage: Updates attach and attack upgrade price
+	 * Usage: Updates attack and attack upgrade price
 	 */ 
 	public static void UpdateAttack()
 	{
@@ -1322,7 +1322,7 @@ public static class Controller
 	 */ 
 	private static void UpdateStrengthUpgradePrice()
 	{
-		DoubleAmount (strengthUpgradePrice, GetStrengthUpgradePrice());
+		DoubleAmount (strengthUpgradePriceKey, GetStrengthUpgradePrice());
 	}
 
 	/*
@@ -1330,7 +1330,7 @@ public static class Controller
 	 */ 
 	private static void UpdateMagicUpgradePrice()
 	{
-		DoubleAmount (magicUpgradePrice, GetMagicUpgradePrice());
+		DoubleAmount (magicUpgradePriceKey, GetMagicUpgradePrice());
 	}
 
 	/*
@@ -1338,7 +1338,7 @@ public static class Controller
 	 */ 
 	private static void UpdateSpeedUpgradePrice()
 	{
-		DoubleAmount (speedUpgradePrice, GetSpeedUpgradePrice());
+		DoubleAmount (speedUpgradePriceKey, GetSpeedUpgradePrice());
 	}
 
 	/*
@@ -1346,7 +1346,7 @@ public static class Controller
 	 */ 
 	private static void UpdateAttackUpgradePrice()
 	{
-		DoubleAmount (attackUpgradePrice, GetAttackUpgradePrice());
+		DoubleAmount (attackUpgradePriceKey, GetAttackUpgradePrice());
 	}
 		
 	/*
@@ -1509,20 +1509,19 @@ public static class Controller
 	public static int GetCurrentTime()
 	{
 		System.DateTime epochStart = new System.DateTime (1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
-		int cur_time = (int)(System.DateTime.UtcNow - epochStart).TotalSeconds;
-		return cur_time;
+		return (int)(System.DateTime.UtcNow - epochStart).TotalSeconds;
 	}
 	public static Constants.AdventuresData GetAdventuresData()
 	{
-		string title = string.Empty;
-		string message = string.Empty;
-		int[] stars = new int[1];
+		string heading = string.Empty;
+		string description = string.Empty;
+		int[] killCount = new int[1];
 
-		int adventureLevel = 0;
-		int avatarSkill = 0;
-		Constants.EnemyType[] enemyClans = new Constants.EnemyType[1];
+		int bonusValue = 0;
+		int extraCount = 0;
+		Constants.EnemyType[] targetType = new Constants.EnemyType[1];
 		Constants.ExtraType extraType = Constants.ExtraType.kExtraNone;
-		return new Constants.AdventuresData(title, message, stars, adventureLevel, enemyClans, extraType, avatarSkill);
+		return new Constants.AdventuresData(heading, description, killCount, bonusValue, targetType, extraType, extraCount);
 	}
 
 	public static float GetiOSVersion()

@@ -454,10 +454,10 @@ public class FamilyMember : MonoBehaviour
 			posX = 0.3f;
 			break;
 		}
-		Vector3 FinalPos = GameController.SharedController().player.transform.TransformPoint(new Vector3(posX, 0f, -1) * 75f);
-		FinalPos.y = 200;
+		Vector3 finalPos = GameController.SharedController().player.transform.TransformPoint(new Vector3(posX, 0f, -1) * 75f);
+		finalPos.y = 200;
 		RaycastHit hit;
-		if (Physics.Raycast(FinalPos, Vector3.down, out hit)) {
+		if (Physics.Raycast(finalPos, Vector3.down, out hit)) {
 			myTransform.position = hit.point;
 		}
 	}
