@@ -40,12 +40,12 @@ public class EnemyGenerator : MonoBehaviour
         {
             for (int i = 0; i < maxCount; i++)
             {
-                Enemy enemy_ = Object.Instantiate(enemies[index]);
-                enemy_.Reset();
-                enemy_.EnableComponents(false, false);
-                enemy_.gameObject.SetActive(false);
-                enemyList.Add(enemy_);
-                enemy_.transform.parent = enemyPool;
+                Enemy enemy = Object.Instantiate(enemies[index]);
+                enemy.Reset();
+                enemy.EnableComponents(false, false);
+                enemy.gameObject.SetActive(false);
+                enemyList.Add(enemy);
+                enemy.transform.parent = enemyPool;
             }
         }
     }
@@ -187,7 +187,7 @@ public class EnemyGenerator : MonoBehaviour
             {
                 if (Controller.GetGameType() == Constants.GameType.kGameTypeBattles)
                 {
-                    AddEnemy(dirs[i], areInitialOnes, dirs2[i], this.enemyList[i]);
+                    AddEnemy(dirs[i], areInitialOnes, dirs2[i], enemyList[i]);
                 }
                 else
                 {
@@ -199,7 +199,7 @@ public class EnemyGenerator : MonoBehaviour
 
     private float GetAddValue(bool areInitialOnes)
     {
-        float val = this.placementDifference;
+        float val = placementDifference;
         val += Random.Range(5, 20);
         if (areInitialOnes)
         {
@@ -228,7 +228,7 @@ public class EnemyGenerator : MonoBehaviour
             FamilyMember mate = null;
             if (GameController.SharedController().CanAttackMate && enemy.canAttack)
             {
-                mate = this.GetMateToAttack();
+                mate = GetMateToAttack();
                 if (mate != null)
                 {
                     float distance = Vector3.Distance(GameController.SharedController().player.transform.position, mate.transform.position);
@@ -246,11 +246,11 @@ public class EnemyGenerator : MonoBehaviour
             Vector3 v = Vector3.zero;
             if (mate == null)
             {
-                v = GameController.SharedController().player.transform.TransformPoint(dir * this.GetAddValue(areInitialOnes));
+                v = GameController.SharedController().player.transform.TransformPoint(dir * GetAddValue(areInitialOnes));
             }
             else
             {
-                v = mate.transform.TransformPoint(dir * this.GetAddValue(areInitialOnes));
+                v = mate.transform.TransformPoint(dir * GetAddValue(areInitialOnes));
                 GameController.SharedController().ShowMateAttackText();
             }
             v.x += addVector.x;
@@ -311,75 +311,75 @@ public class EnemyGenerator : MonoBehaviour
         bool behind = false;
         int val = Random.Range(0, 15);
 
-        Vector3 v1 = Vector3.zero;
-        Vector3 v2 = Vector3.zero;
-        Vector3 v3 = Vector3.zero;
-        Vector3 v4 = Vector3.zero;
+        Vector3 dir1 = Vector3.zero;
+        Vector3 dir2 = Vector3.zero;
+        Vector3 dir3 = Vector3.zero;
+        Vector3 dir4 = Vector3.zero;
 
         float extraZ = 0.04f;
 
         if (val < 5)
         {
-            v1 = new Vector3(-extraZ, 0f, -1f);
-            v2 = new Vector3(0f, 0f, -1f);
-            v3 = new Vector3(extraZ, 0f, -1f);
-            v4 = new Vector3(extraZ * 1.5f, 0f, -1f);
+            dir1 = new Vector3(-extraZ, 0f, -1f);
+            dir2 = new Vector3(0f, 0f, -1f);
+            dir3 = new Vector3(extraZ, 0f, -1f);
+            dir4 = new Vector3(extraZ * 1.5f, 0f, -1f);
         }
         else if (val < 10)
         {
-            v1 = new Vector3(-1f, 0f, -extraZ);
-            v2 = new Vector3(-1f, 0f, 0f);
-            v3 = new Vector3(-1f, 0f, extraZ);
-            v4 = new Vector3(-1f, 0f, extraZ * 1.5f);
+            dir1 = new Vector3(-1f, 0f, -extraZ);
+            dir2 = new Vector3(-1f, 0f, 0f);
+            dir3 = new Vector3(-1f, 0f, extraZ);
+            dir4 = new Vector3(-1f, 0f, extraZ * 1.5f);
         }
         else if (val < 15)
         {
-            v1 = new Vector3(1f, 0f, -extraZ);
-            v2 = new Vector3(1f, 0f, 0f);
-            v3 = new Vector3(1f, 0f, extraZ);
-            v4 = new Vector3(1f, 0f, extraZ * 1.5f);
+            dir1 = new Vector3(1f, 0f, -extraZ);
+            dir2 = new Vector3(1f, 0f, 0f);
+            dir3 = new Vector3(1f, 0f, extraZ);
+            dir4 = new Vector3(1f, 0f, extraZ * 1.5f);
         }
 
-        float val2 = GetAddValue(false);
-        val2 += 30f;
+        float distance = GetAddValue(false);
+        distance += 30f;
         Vector2 addVector = GetXAndZRandomAddValues(false);
 
-        Vector3 v1_ = GameController.SharedController().player.transform.TransformPoint(v1 * val2);
-        Vector3 v2_ = GameController.SharedController().player.transform.TransformPoint(v2 * val2);
-        Vector3 v3_ = GameController.SharedController().player.transform.TransformPoint(v3 * val2);
-        Vector3 v4_ = GameController.SharedController().player.transform.TransformPoint(v4 * val2);
+        Vector3 pos1 = GameController.SharedController().player.transform.TransformPoint(dir1 * distance);
+        Vector3 pos2 = GameController.SharedController().player.transform.TransformPoint(dir2 * distance);
+        Vector3 pos3 = GameController.SharedController().player.transform.TransformPoint(dir3 * distance);
+        Vector3 pos4 = GameController.SharedController().player.transform.TransformPoint(dir4 * distance);
 
-        v1_.x += addVector.x;
-        v1_.z += addVector.y;
-        v2_.x += addVector.x;
-        v2_.z += addVector.y;
-        v3_.x += addVector.x;
-        v3_.z += addVector.y;
-        v4_.x += addVector.x;
-        v4_.z += addVector.y;
+        pos1.x += addVector.x;
+        pos1.z += addVector.y;
+        pos2.x += addVector.x;
+        pos2.z += addVector.y;
+        pos3.x += addVector.x;
+        pos3.z += addVector.y;
+        pos4.x += addVector.x;
+        pos4.z += addVector.y;
 
-        AddSpecialEnemy(enemies[enemyIndex], v1_);
-        AddSpecialEnemy(enemyItemToUse, v2_);
-        AddSpecialEnemy(enemies[enemyIndex], v3_);
+        AddSpecialEnemy(enemies[enemyIndex], pos1);
+        AddSpecialEnemy(enemyItemToUse, pos2);
+        AddSpecialEnemy(enemies[enemyIndex], pos3);
         if (behind)
         {
-            AddSpecialEnemy(enemies[enemyIndex], v4_);
+            AddSpecialEnemy(enemies[enemyIndex], pos4);
         }
     }
     
     private void AddSpecialEnemy(Enemy prefab, Vector3 pos)
     {
-        Enemy enemy_ = Object.Instantiate(prefab);
+        Enemy enemy = Object.Instantiate(prefab);
 
-        enemy_.Reset();
+        enemy.Reset();
 
-        enemy_.transform.position = pos;
-        enemy_.gameObject.SetActive(true);
+        enemy.transform.position = pos;
+        enemy.gameObject.SetActive(true);
 
-        enemyList.Add(enemy_);
-        enemy_.transform.parent = enemyPool;
+        enemyList.Add(enemy);
+        enemy.transform.parent = enemyPool;
 
-        enemy_.Init(null);
+        enemy.Init(null);
     }
 
     private void CalculateMaxEnemies()
@@ -390,16 +390,16 @@ public class EnemyGenerator : MonoBehaviour
     // Public
     public void Init(Constants.ExtraType extra, int extraCount, Constants.EnemyType parentType)
     {
-        this.enemyPool.transform.parent = base.transform.root.parent;
+        enemyPool.transform.parent = transform.root.parent;
 
-        this.CalculateMaxEnemies();
-        this.totalEnemies = 0;
-        this.enemyList = new List<Enemy>();
+        CalculateMaxEnemies();
+        totalEnemies = 0;
+        enemyList = new List<Enemy>();
         if (Controller.GetGameType() != Constants.GameType.kGameTypeBattles)
         {
-            this.GenerateAllEnemies();
-            this.PlaceEnemies(true, -1);
-            this.SetEnemyPlacementForLand();
+            GenerateAllEnemies();
+            PlaceEnemies(true, -1);
+            SetEnemyPlacementForLand();
         }
     }
 

@@ -62,7 +62,7 @@ public class PhysicalIdleMovement : MonoBehaviour
 
 	public void InitMovement () 
 	{
-		this.enabled = true;
+		enabled = true;
 
 		if(myRigidbody == null)
 		{
@@ -86,7 +86,7 @@ public class PhysicalIdleMovement : MonoBehaviour
 
 	public void ResumeMovement () 
 	{
-		this.enabled = true;
+		enabled = true;
 
 		if(canResume)
 		{
@@ -101,7 +101,7 @@ public class PhysicalIdleMovement : MonoBehaviour
 
 	public void StopMovement (bool canResume) 
 	{
-		this.enabled = false;
+		enabled = false;
 
 		this.canResume = canResume;
 		canMove = false;

@@ -10,8 +10,8 @@ public class RagdollSwitcher : MonoBehaviour {
 	// Enables or disables ragdoll
 	public void EnableRagdoll(bool enable)
 	{
-		Rigidbody[] rigidBodies = this.gameObject.GetComponentsInChildren<Rigidbody>();
-		Collider[] colliders = this.gameObject.GetComponentsInChildren<Collider>();
+		Rigidbody[] rigidBodies = gameObject.GetComponentsInChildren<Rigidbody>();
+		Collider[] colliders = gameObject.GetComponentsInChildren<Collider>();
 		
 		foreach (Collider col in colliders)
 		{

@@ -217,7 +217,7 @@ namespace IXTADOR
 		{
 			if (state == PlayerState.kPlayerWalking || state == PlayerState.kPlayerRunning)
 			{
-				var fwd = this.transform.TransformDirection(Vector3.forward);
+				var fwd = transform.TransformDirection(Vector3.forward);
 				Vector3 velocityVector = fwd * movingVec.y;
 				velocityVector.y = myRigidBody.velocity.y;
 				myRigidBody.velocity = velocityVector;
