@@ -137,6 +137,8 @@ public class StartTests : IDisposable
         Assert.False(ui);
         Assert.Equal(250, Scenes.Find<UIController>().healthSlider.GetComponent<UnityEngine.UI.Slider>().value);
         Assert.False(Scenes.Find<UIController>().gameOverItems.activeSelf);
+        Do("click PauseClicked", "click RestartClicked", "run 3"); // a restart from the paused game runs again
+        Assert.True(GameController.SharedController().HasGameStarted);
     }
 
     [Fact]

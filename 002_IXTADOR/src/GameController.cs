@@ -386,6 +386,7 @@ public class GameController : MonoBehaviour
     void LoadLevel (string levelName)
     {
         Resources.UnloadUnusedAssets ();
+        Time.timeScale = 1;
         SceneManager.LoadScene (levelName);
     }
     
